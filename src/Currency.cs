@@ -1,0 +1,5 @@
+public enum Currency
+{
+	DIAMOND = 0,
+	COIN	= 1,
+}

@@ -1,0 +1,36 @@
+/*
+ * A loosely typed record of named values; SetValue overwrites or adds and returns the entity for
+ * chaining, and GetValue casts back, so reading a stored int as float throws InvalidCastException.
+ */
+using System.Collections.Generic;
+
+public class DBClassEntity
+{
+    private DBManagerBase bClass;
+    private Dictionary<string, object> data = new Dictionary<string, object>();
+
+    public DBClassEntity(DBManagerBase baseClass)
+    {
+        bClass = baseClass;
+    }
+
+    public DBClassEntity GetValue<T>(string key, out T refVar, T defValue = default(T))
+    {
+        refVar = (T)data[key];
+        return this;
+    }
+
+    public DBClassEntity SetValue<T>(string key, T value)
+    {
+        if (data.ContainsKey(key))
+        {
+            data[key] = value;
+        }
+        else
+        {
+            data.Add(key, value);
+        }
+
+        return this;
+    }
+}

@@ -1,0 +1,45 @@
+public enum EEnemy : int
+{
+	NONE	 = -1,
+
+	WARDER_1 = 0,
+	WARDER_2 = 1,
+	WARDER_3 = 2,
+
+	FOOTMAN_1 = 3,
+	FOOTMAN_2 = 4,
+	FOOTMAN_3 = 5,
+
+	OBTACLE = 6,
+
+	MAIN = 7,
+
+	KNIGHT_1 = 8,
+	KNIGHT_2 = 9,
+	KNIGHT_3 = 10,
+
+	ARCHER_1 = 11,
+	ARCHER_2 = 12,
+	ARCHER_3 = 13,
+
+	WIZARD_1 = 14,
+	WIZARD_2 = 15,
+	WIZARD_3 = 16,
+
+	COVER_1 = 17,
+	COVER_2 = 18,
+	COVER_3 = 19,
+
+	CATAPULT_1 = 20,
+	CATAPULT_2 = 21,
+	CATAPULT_3 = 22,
+
+	BOSS_1 = 23,
+	BOSS_2 = 24,
+	BOSS_3 = 25,
+	BOSS_4 = 26,
+	BOSS_5 = 27,
+	BOSS_6 = 28,
+
+	COUNT,
+}

@@ -1,0 +1,10 @@
+public enum EState : int
+{
+	NONE,
+
+	SETUP,
+	INITIALIZING,
+
+	WORK,
+	LOADING_OBJECTS
+}

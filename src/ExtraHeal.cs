@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ExtraHeal : BasicDebaff
+{
+    public GameObject Baff;
+    public float Coeff = 2;
+
+    public override void Init(BasicEnemy _enemy)
+    {
+        base.Init(_enemy);
+        DebaffType = EDebaff.EXTRA_HEAL;
+        DebaffTick = -1f;
+        DebaffTime = 5;
+        Enemy.MaxHealth *= Coeff;
+        Enemy.Health *= Coeff;
+
+        Baff = (GameObject)Instantiate(Resources.Load("BaffOnEnemy", typeof(GameObject)));
+        Baff.transform.parent = Enemy.transform;
+        Baff.transform.localPosition = Vector3.zero;
+    }
+
+    public override void EndDebaff()
+    {
+        base.EndDebaff();
+        Enemy.MaxHealth /= Coeff;
+        Enemy.Health /= Coeff;
+
+        Destroy(Baff);
+    }
+}

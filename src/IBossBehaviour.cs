@@ -1,0 +1,4 @@
+public interface IBossBehaviour
+{
+    void ReceiveMagicDamage(BasicEnemy be);
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
+
+public interface IUnitCanChangeVerticalPosition
+{
+    IEnumerator ChangeVerticalPosition(BasicEnemy enemy);
+}

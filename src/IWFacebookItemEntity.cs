@@ -1,0 +1,6 @@
+public struct IWFacebookItemEntity
+{
+	public string id;
+	public string requestId;
+	public string userId;
+};

@@ -1,0 +1,6 @@
+public struct IWFacebookScoreEntity
+{
+	public IWFacebookUserEntity userEntity;
+	public int position;
+	public long scores;
+};

@@ -1,0 +1,6 @@
+public struct IWFacebookUserEntity
+{
+	public string id;
+	public string avatarURL;
+	public string nickName;
+};

@@ -1,0 +1,219 @@
+using UnityEngine;
+using System.Collections;
+
+public class IWJsonGroupe
+{
+	
+	private Hashtable parametersHashTable;
+	public  IWJsonGroupe (Hashtable parametersHashTable)
+	{
+		this.parametersHashTable = parametersHashTable;
+	}
+	
+	
+	public Hashtable ParametersContainer
+	{
+		get {
+			return parametersHashTable;
+		}
+		set {
+			parametersHashTable = value;
+		}
+	}
+	
+	#region GetParametersValue
+	public string GetParameterAsString(string parameterkey)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return (parametersHashTable [parameterkey] as string);
+			}			
+		}
+		return string.Empty;
+	}
+	public int GetParameterAsInt(string parameterkey)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return System.Convert.ToInt32 (parametersHashTable [parameterkey]);
+			}			
+		}
+		return 0;
+	}	
+	public float GetParameterAsFloat(string parameterkey)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return System.Convert.ToSingle (parametersHashTable [parameterkey]);
+			}			
+		}
+		return 0;
+	}
+	
+	public ArrayList GetParameterAsArray(string parameterkey)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return (ArrayList)parametersHashTable [parameterkey];
+			}			
+		}
+		return null;
+	}
+	
+	
+	public string GetParameterAsString(string parameterkey, string defaultValue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return (parametersHashTable [parameterkey] as string);
+			}			
+		}
+		return defaultValue;
+	}
+	public int GetParameterAsInt(string parameterkey, int defaultValue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return System.Convert.ToInt32 (parametersHashTable [parameterkey]);
+			}			
+		}
+		return defaultValue;
+	}	
+	public float GetParameterAsFloat(string parameterkey, float defaultValue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return System.Convert.ToSingle (parametersHashTable [parameterkey]);
+			}			
+		}
+		return defaultValue;
+	}
+	
+	public ArrayList GetParameterAsArray(string parameterkey, ArrayList defaultValue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				return (ArrayList)parametersHashTable [parameterkey];
+			}			
+		}
+		return defaultValue;
+	}
+	
+	
+	public IWJsonGroupe GetParameterAsParametersGroupe(string parameterkey)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				IWJsonGroupe groupe = new IWJsonGroupe((Hashtable)parametersHashTable [parameterkey]);
+				return groupe;
+			}			
+		}
+		return null;
+	}
+	#endregion
+	
+	#region SetParametersValue
+	
+	
+	public bool SetParameterAsString(string parameterkey, string parametervalue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				parametersHashTable [parameterkey] = parametervalue;
+			}	
+			else
+			{
+				parametersHashTable.Add(parameterkey, parametervalue);
+			}
+		}
+		return false;
+	}
+	public bool SetParameterAsInt(string parameterkey, int parametervalue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				parametersHashTable [parameterkey] = parametervalue;
+			}	
+			else
+			{
+				parametersHashTable.Add(parameterkey, parametervalue);
+			}
+		}
+		return false;
+	}
+	public bool SetParameterAsFloat(string parameterkey, float parametervalue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				parametersHashTable [parameterkey] = parametervalue;
+			}	
+			else
+			{
+				parametersHashTable.Add(parameterkey, parametervalue);
+			}
+		}
+		return false;
+	}
+	
+	public bool SetParameterAsArray(string parameterkey, ArrayList parametervalue)
+	{
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				parametersHashTable [parameterkey] = parametervalue;
+			}	
+			else
+			{
+				parametersHashTable.Add(parameterkey, parametervalue);
+			}
+		}
+		return false;
+	}
+	
+	
+	
+	public IWJsonGroupe SetParameterAsParametersGroupe(string parameterkey)
+	{
+		IWJsonGroupe groupe = null;
+		if (parametersHashTable != null)
+		{
+			if (parametersHashTable.ContainsKey (parameterkey))
+			{
+				groupe = new IWJsonGroupe((Hashtable)parametersHashTable [parameterkey]);
+				parametersHashTable [parameterkey] = groupe.ParametersContainer;
+			}	
+			else
+			{
+				groupe = new IWJsonGroupe(new Hashtable());
+				parametersHashTable.Add(parameterkey, groupe.ParametersContainer);
+			}
+		}
+		return groupe;
+	}
+	#endregion
+}

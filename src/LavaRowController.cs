@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class LavaRowController : RowController
+{
+	void OnTriggerStay(Collider col)
+	{
+		if (col.tag.Equals("Enemy"))
+		{
+			BasicEnemy enemy = col.gameObject.GetComponent<BasicEnemy>();
+
+			if (enemy != null)
+			{
+				enemy.AddDebaff(EDebaff.LAVA);
+			}
+		}
+
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Locale
+{
+	[Serializable]
+	public enum LanguageCode
+	{
+		RU,
+		EN,
+	}
+}

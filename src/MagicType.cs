@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MagicType
+{
+	Default = -1,
+	Fire,
+	Ice,
+	Nature,
+	ManaRegen
+}

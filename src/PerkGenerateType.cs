@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum PerkGenerateType
+{
+	STATIC,		// просто перк
+	CHANCE		// будут использвоаться шансы при генерации колеса удачи
+}

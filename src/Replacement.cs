@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Replacement
+{
+    public string SchemeName;
+    public float Quality;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Simple arrow with the base damage from the opponent
+/// </summary>
+public class SimpleArrow : ArrowBase 
+{
+}

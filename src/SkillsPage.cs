@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SkillsPage : MonoBehaviour
+{
+    public virtual void Init()
+    {
+
+    }
+
+    public virtual void Upgrade()
+    {
+        
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Same loader for waves.xml, exposed through a static Instance.
+ */
+using UnityEngine;
+
+public class WavesDBManager : DBManagerBase
+{
+    public static WavesDBManager Instance;
+
+    public override void Awake()
+    {
+        fileName = "waves.xml";
+
+        Instance = this;
+        Load();
+    }
+}
