@@ -16,4 +16,5 @@ public enum EDebaff
 	MOAT         = 1 << 9,
 	LAVA		 = 1 << 10,
 	BURN		 = 1 << 11,
+	SHLEM        = 1 << 12,
 }

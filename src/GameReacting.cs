@@ -1,13 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum EReactionType
-{
-    ERT_SHOW,
-    ERT_HIDE,
-    ERT_DESTROY
-}
-
 [Serializable]
 public class MReactionObject
 {

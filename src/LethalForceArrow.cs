@@ -28,7 +28,7 @@ public class LethalForceArrow : ArrowBase
 
         float pushPercent = 0f + (forceParams.upgradesValues[forceParams.CurrentLevel] * distanceInc);
 
-        if(ec.EnemyType >= EEnemy.BOSS_3 && ec.EnemyType <= EEnemy.BOSS_8)
+        if(ec.EnemyType >= EEnemy.BOSS_3 && ec.EnemyType <= EEnemy.BOSS_6)
         {
             ((PushDebaff)ec.AddDebaff(EDebaff.PUSH)).PushDistance = pushPercent / 2f;
         }

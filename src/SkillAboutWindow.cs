@@ -49,7 +49,7 @@ public class SkillAboutWindow : MonoBehaviour
             unlockButton.gameObject.SetActive(false);
             upgradeButton.gameObject.SetActive(false);
 
-            if (skill.type==Upgrades.TYPE.PERK)
+            if (skill.type==Upgrades.UpgradeType.PERK)
             {
                 if (skill.SelectionState==0)
                 {
@@ -87,7 +87,7 @@ public class SkillAboutWindow : MonoBehaviour
                     upgradeButton.gameObject.SetActive(false);
                 } else
                 {
-                    if(skill.type==Upgrades.TYPE.PERK){
+                    if(skill.type==Upgrades.UpgradeType.PERK){
                         if (skill.SelectionState==0)
                         {
                             activateButton.gameObject.SetActive(true);
@@ -120,7 +120,7 @@ public class SkillAboutWindow : MonoBehaviour
             skillPrice.text = skillCost.ToString();
             currentLevelLabel.text = skill.upgradesValues[skill.CurrentLevel].ToString();
             currencyIcon.gameObject.SetActive(true);
-            if (skill.type == Upgrades.TYPE.PERK)
+            if (skill.type == Upgrades.UpgradeType.PERK)
             {
                 SetCurrency(Currency.DIAMOND);                
             }
@@ -166,7 +166,7 @@ public class SkillAboutWindow : MonoBehaviour
 
         // Проверяем хватает ли средств на улучшение.
         // Если хватает, то отнимаем
-        if (skill.type == Upgrades.TYPE.PERK)
+        if (skill.type == Upgrades.UpgradeType.PERK)
         {
             if (skillCost <= GlobalVariables.Diamonds)
             {
@@ -176,7 +176,7 @@ public class SkillAboutWindow : MonoBehaviour
                 if (!skill.IsUnlocked)
                 {
                     skill.IsUnlocked = true;
-                    if (skill.type == Upgrades.TYPE.PERK)
+                    if (skill.type == Upgrades.UpgradeType.PERK)
                     {
                         ActivateSkill();
                     }
@@ -205,7 +205,7 @@ public class SkillAboutWindow : MonoBehaviour
                 if (!skill.IsUnlocked)
                 {
                     skill.IsUnlocked = true;
-                    if (skill.type == Upgrades.TYPE.PERK)
+                    if (skill.type == Upgrades.UpgradeType.PERK)
                     {
                         ActivateSkill();
                     }

@@ -8,7 +8,8 @@ namespace Upgrades
 		MAGIC,
 		FORT,
 		PERK,
-		CLOTHES
+		CLOTHES,
+		HERO
 	}
 
 	[Serializable]
@@ -48,5 +49,12 @@ namespace Upgrades
 		ArrowTensionForce,
 		ShotThrough,
 		LessDamage,
+		ProtectedHull,
+		Health,
+	}
+
+	public static class EItemSelectionState
+	{
+		public const int SELECTED = 1;
 	}
 }

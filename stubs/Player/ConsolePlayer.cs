@@ -1,0 +1,105 @@
+/*
+ * The console player: the host's part that Unity's player does on the device. It creates the
+ * game's scene through the start class, runs frames at a fixed step and takes the screen and the
+ * touch panel as commands, one a line (see README). At the end of input it quits as the device would.
+ */
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class ConsolePlayer
+{
+	public static void Main()
+	{
+		Start();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() == "quit") break;
+			string output = Do(line);
+			if (output.Length > 0) Console.Write(output);
+		}
+		Quit();
+	}
+
+	/// <summary>A fresh world: saves go to dataPath when given, then the game starts.</summary>
+	public static void Start(string dataPath = null)
+	{
+		Host.Reset();
+		if (dataPath != null)
+		{
+			Directory.CreateDirectory(dataPath);
+			Host.PersistentDataPath = dataPath;
+		}
+		GameStart.Create();
+		Host.Step();
+	}
+
+	public static void Quit()
+	{
+		Host.Quit();
+	}
+
+	/// <summary>Runs one command and returns what it printed.</summary>
+	public static string Do(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return "";
+		switch (words[0])
+		{
+			case "click":
+				GameObject target = Find(words, 2);
+				if (target == null) return "no active object " + Rest(words, 1) + "\n";
+				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "type":
+				if (words.Length < 2) return "usage: type NAME TEXT\n";
+				GameObject field = Find(words, 1);
+				UIInput input = field == null ? null : field.GetComponent<UIInput>();
+				if (input == null) return "no active input " + words[1] + "\n";
+				input.text = words.Length > 2 ? words[2] : "";
+				break;
+			case "press":
+				if (words.Length < 3) return "usage: press X Y\n";
+				Host.Press(new Vector3(Number(words[1]), Number(words[2]), 0f));
+				break;
+			case "release":
+				Host.Release();
+				break;
+			case "key":
+				if (words.Length < 2 || words[1] != "escape") return "usage: key escape\n";
+				Host.KeyDown(KeyCode.Escape);
+				break;
+			case "wait":
+				Host.Run(words.Length > 1 ? Number(words[1]) : 1f);
+				return "";
+			case "screen":
+				return UIScreen.Dump();
+			default:
+				return "unknown command " + words[0] + "\n";
+		}
+		Host.Step();
+		return "";
+	}
+
+	/// <summary>The most recently created active object of the name in words[1..count).</summary>
+	static GameObject Find(string[] words, int count)
+	{
+		string name = count == 2 ? Rest(words, 1) : words[1];
+		GameObject found = null;
+		foreach (GameObject go in Host.SceneObjects())
+			if (go.name == name && go.activeInHierarchy) found = go;
+		return found;
+	}
+
+	static string Rest(string[] words, int from)
+	{
+		return string.Join(" ", words, from, words.Length - from);
+	}
+
+	static float Number(string text)
+	{
+		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+}
