@@ -46,10 +46,10 @@ public class FireArrow : ArrowBase
                 case EEnemy.BOSS_3:
                 case EEnemy.BOSS_5:
                 case EEnemy.BOSS_6:
-                    deb.DebaffTime = burnTime;
+                    deb.DebaffTime = PerkSkillController.Instance.RotatePerk(UpgradeKey.BonusAgainstArchers) ? burnTime * 2f : burnTime;
                     break;
                 default:
-                    deb.DebaffTime = PerkSkillController.Instance.RotatePerk(UpgradeKey.BonusAgainstArchers) ? burnTime * 2f : burnTime;
+                    deb.DebaffTime = burnTime;
                     break;
             }
             deb.Damage = damageBase * firePercent * 100f / (100f + ec.Armor) * levelModifier;
