@@ -4,6 +4,7 @@
  * touch panel as commands, one a line (see README). At the end of input it quits as the device would.
  */
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -23,7 +24,8 @@ public static class ConsolePlayer
 		Quit();
 	}
 
-	/// <summary>A fresh world: saves go to dataPath when given, then the game starts.</summary>
+	/// <summary>A fresh world: saves go to dataPath when given, then the game starts and its first
+	/// screen fades in.</summary>
 	public static void Start(string dataPath = null)
 	{
 		Host.Reset();
@@ -33,7 +35,7 @@ public static class ConsolePlayer
 			Host.PersistentDataPath = dataPath;
 		}
 		GameStart.Create();
-		Host.Step();
+		Host.Run(1f);
 	}
 
 	public static void Quit()
@@ -83,14 +85,27 @@ public static class ConsolePlayer
 		return "";
 	}
 
-	/// <summary>The most recently created active object of the name in words[1..count).</summary>
+	/// <summary>The active object of the name in words[1..count) that the screen lists last (the
+	/// newest); NAME#N is the N-th one of that name.</summary>
 	static GameObject Find(string[] words, int count)
 	{
 		string name = count == 2 ? Rest(words, 1) : words[1];
-		GameObject found = null;
+		int mark = name.LastIndexOf('#');
+		int number;
+		if (mark < 0 || !int.TryParse(name.Substring(mark + 1), out number)) number = 0;
+		else name = name.Substring(0, mark);
+		List<GameObject> found = new List<GameObject>();
 		foreach (GameObject go in Host.SceneObjects())
-			if (go.name == name && go.activeInHierarchy) found = go;
-		return found;
+			if (go.transform.parent == null) Collect(go, name, found);
+		if (number == 0) return found.Count == 0 ? null : found[found.Count - 1];
+		return number <= found.Count ? found[number - 1] : null;
+	}
+
+	static void Collect(GameObject go, string name, List<GameObject> found)
+	{
+		if (!go.activeSelf) return;
+		if (go.name == name) found.Add(go);
+		foreach (Transform child in go.transform) Collect(child.gameObject, name, found);
 	}
 
 	static string Rest(string[] words, int from)

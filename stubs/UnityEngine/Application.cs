@@ -56,12 +56,18 @@ namespace UnityEngine
 		{
 			get
 			{
-				string path = Host.PersistentDataPath;
-				if (string.IsNullOrEmpty(path)) path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-				if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fortdefence");
+				string path = PersistentDataPathRule();
 				Directory.CreateDirectory(path);
 				return path;
 			}
+		}
+
+		internal static string PersistentDataPathRule()
+		{
+			string path = Host.PersistentDataPath;
+			if (string.IsNullOrEmpty(path)) path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+			if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fortdefence");
+			return path;
 		}
 
 		/// <summary>The device quits at the end of the current frame (at once when called outside a frame).</summary>
@@ -101,7 +107,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				string file = Path.Combine(Application.persistentDataPath, FileName);
+				string file = Path.Combine(Application.PersistentDataPathRule(), FileName);
 				if (entries != null && loadedFrom == file) return entries;
 				entries = new Dictionary<string, Entry>();
 				loadedFrom = file;
@@ -189,6 +195,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, Entry> kv in data)
 				sb.Append(Escape(kv.Key)).Append('\t').Append(kv.Value.type).Append('\t').Append(Escape(kv.Value.value)).Append('\n');
+			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
 			string tmp = loadedFrom + ".tmp";
 			File.WriteAllText(tmp, sb.ToString(), new UTF8Encoding(false));
 			File.Move(tmp, loadedFrom, true);

@@ -1,0 +1,274 @@
+/*
+ * Issue 6 through the console player: a mission from Play to the win or the game-over screen, with
+ * waves, enemies at the fence, shooting and pause; then the rules the battle rests on.
+ */
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Upgrades;
+using Xunit;
+
+public class BattleTests
+{
+	static readonly List<string> log = new List<string>();
+	static string Do(string line) { return ConsolePlayer.Do(line); }
+	static Generator Gen { get { return Generator.Instance; } }
+	static List<BasicEnemy> Alive { get { return Gen.EnemiesOnLevel.Where(e => e != null && !e.IsDead).ToList(); } }
+	static string Screen { get { return WindowsController.Instance.ActiveScreen.name; } }
+
+	/// <summary>A new game; before is run on the main menu, then the mission's Play (and Battle when it is not mission 1).</summary>
+	static void Battle(int mission = 1, Action before = null, float settle = 1.5f)
+	{
+		ConsolePlayer.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+		log.Clear();
+		Host.LogSink = log.Add;
+		Do("wait 1");
+		if (before != null) before();
+		Do("type LevelNumber " + mission);
+		Do("click Play");
+		Do("wait 1");
+		if (mission != 1) Do("click Battle");
+		Do("wait " + settle.ToString(CultureInfo.InvariantCulture));
+		UnityEngine.Random.seed = 6;
+	}
+
+	/// <summary>Presses on the enemy's body as a player taps it.</summary>
+	static void PressOn(BasicEnemy e)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(e.transform.position + Vector3.up);
+		Do(string.Format(CultureInfo.InvariantCulture, "press {0} {1}", p.x, p.y));
+	}
+
+	/// <summary>Shoots the nearest enemy (or only the given one), aiming anew every half second, for up to the given time.</summary>
+	static void Shoot(float seconds, BasicEnemy only = null)
+	{
+		for (float t = 0f; t < seconds; t += 0.5f)
+		{
+			BasicEnemy e = only ?? Alive.OrderBy(x => x.transform.position.z).FirstOrDefault();
+			if (only != null && only.IsDead || e == null && Gen.LevelParameters.SchemeInLevel.Count == 0) break;
+			Do("release");
+			if (e != null) PressOn(e);
+			Do("wait 0.5");
+		}
+		Do("release");
+	}
+
+	[Fact]
+	public void BattleStartShowsTheHudTutorialAndTheMissionWaves()
+	{
+		Battle();
+		string s = Do("screen");
+		Assert.Equal("InGameGUI(Clone)", Screen);
+		Assert.Contains("Coins: \"500\"", s);
+		Assert.Contains("Diamonds: \"10\"", s);
+		Assert.Contains("Mission: \"1\"", s);
+		Assert.Contains("Tutorial_5(Clone)", s);
+		Assert.Contains("LifeBar(Clone): slider 1", s);
+		Assert.Equal(new[] { "Group2", "Single" }, Gen.LevelParameters.SchemeInLevel.Select(p => p.LevelsGroupName));
+		Assert.Equal(9f, Gen.MaxLevelTime);
+		float knob = GameObject.Find("Knob").transform.localPosition.x;
+		Do("wait 4");
+		Assert.True(GameObject.Find("Knob").transform.localPosition.x < knob);
+		Assert.Equal(3, Gen.Generated);
+	}
+
+	[Fact]
+	public void EnemiesWalkToTheFenceAndAttackIt()
+	{
+		Battle();
+		BasicEnemy first = Alive[0];
+		float z = first.transform.position.z;
+		Assert.True(z > 15f);
+		Do("wait 3");
+		Assert.Equal(EMovementType.FORWARD, first.State.MovementType);
+		Assert.True(first.transform.position.z < z - 4f);
+		Do("wait 9");
+		Assert.Equal(EMovementType.ATTACK, first.State.MovementType);
+		Assert.Same(MainFence.Instance, first.CollidedEnemy);
+		Assert.True(MainFence.Instance.Health < 100f);
+		Assert.DoesNotContain("Life: slider 1\n", Do("screen"));
+	}
+
+	[Fact]
+	public void PressingOnAnEnemyShootsItDeadAndPays()
+	{
+		Battle();
+		BasicEnemy e = Alive[0];
+		Shoot(1f, e);
+		Assert.True(e.Health < e.MaxHealth);
+		Shoot(4f, e);
+		Assert.True(e.IsDead);
+		Assert.Equal(EMovementType.DEATH, e.State.MovementType);
+		Assert.Equal(503, GlobalVariables.Coins);
+		Assert.Contains("Coins: \"503\"", Do("screen"));
+		Assert.Equal(19, LevelStatistics.Expiriens);
+		LifeBar bar = e.HealthBar;
+		Assert.NotNull(bar);
+		Do("wait 4");
+		Assert.True(e == null);
+		Assert.Equal(1, LevelStatistics.Kills);
+		Assert.True(bar == null);
+	}
+
+	[Fact]
+	public void PauseStopsTimeRestoreResumesAndMainMenuLeavesTheBattle()
+	{
+		Battle();
+		BasicEnemy e = Alive[0];
+		Do("click Pause");
+		Assert.Contains("Restore: (click)", Do("screen"));
+		Assert.Equal(0f, Time.timeScale);
+		float z = e.transform.position.z;
+		Do("wait 2");
+		Assert.Equal(z, e.transform.position.z);
+		Do("click Restore");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain("Restore", Do("screen"));
+		Assert.Contains("Pause: [ ]", Do("screen"));
+		Do("wait 1");
+		Assert.True(e.transform.position.z < z);
+		Do("click Pause");
+		Do("click MainMenu");
+		Do("wait 1.5");
+		Assert.Equal("MainScreen(Clone)", Screen);
+		Assert.True(e == null);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(BasicEnemy)));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void WinningCountsCreditsLevelsUpAndAdvancesTheMission()
+	{
+		Battle(1, () => GlobalVariables.HeroExpiriens = 70f);
+		Shoot(60f);
+		Animation hero = Hero.Instance.GetComponent<Animation>();
+		for (int i = 0; i < 50 && !hero.IsPlaying("win"); i++) Do("wait 0.1");
+		Assert.True(hero.IsPlaying("win"));
+		Assert.Equal(100f, MainFence.Instance.Health);
+		for (int i = 0; i < 50 && (Screen != "WinScreen(Clone)" || WindowsController.Instance.Fade.activeSelf); i++) Do("wait 0.1");
+		Do("press 400 240");
+		Assert.True(WindowsController.Instance.ActiveScreen.GetComponent<Animation>().IsPlaying("LevelUp"));
+		Do("release");
+		string s = Do("screen");
+		Assert.Contains("Kills: \"4\"", s);
+		Assert.Contains("Coins: \"100\"", s);
+		Assert.Contains("Diamonds: \"2\"", s);
+		Assert.Contains("Life: \"100%\"", s);
+		Assert.Contains("Level: \"2\"", s);
+		Assert.Contains("Experience: \"" + LevelStatistics.Expiriens + "\"", s);
+		Assert.Equal(500 + 12 + 100, GlobalVariables.Coins);
+		Assert.Equal(12, GlobalVariables.Diamonds);
+		Assert.Equal(2, GlobalVariables.HeroLevel);
+		Assert.Equal(70f + LevelStatistics.Expiriens - 80f, GlobalVariables.HeroExpiriens);
+		Assert.Equal(2, GlobalVariables.ActiveMissionLevel);
+		Assert.Equal(1, IWAchivementManager.Instance.GetAchiveByID("achive_defender").CurrentPoints);
+		Assert.Equal(2, ConfigManager.Instance.GetParameterAsInt("adCounterWin", 1));
+		Do("click Facebook");
+		Do("click Twitter");
+		Assert.Contains(log, l => l.StartsWith("Facebook: feed dialog"));
+		Assert.Contains(log, l => l.StartsWith("Twitter: status"));
+		Do("click Continue");
+		Do("wait 1.5");
+		Assert.Equal("SkillsScreen(Clone)", Screen);
+	}
+
+	[Fact]
+	public void TheFallenFenceShowsGameOverWithTheFieldCleared()
+	{
+		Battle();
+		for (int i = 0; i < 160 && MainFence.Instance != null; i++) Do("wait 0.5");
+		Assert.False(Gen.CanGenerate);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(BasicEnemy)));
+		Assert.Equal(0, Gen.transform.childCount);
+		Do("wait 1.5");
+		Assert.Equal("GameOverScreen(Clone)", Screen);
+		Assert.Contains("Title: \"Defeat\"", Do("screen"));
+		Assert.Equal(1, GlobalVariables.ActiveMissionLevel);
+		Do("click Continue");
+		Do("wait 1.5");
+		Assert.Equal("SkillsScreen(Clone)", Screen);
+	}
+
+	[Fact]
+	public void WavesFollowTheirPausesAndABossWaveWaitsForAClearField()
+	{
+		Battle();
+		Assert.Equal(1, Gen.Generated);
+		Do("wait 3.5");
+		Assert.Equal(1, Gen.Generated);
+		Do("wait 1");
+		Assert.Equal(3, Gen.Generated);
+		Gen.LevelParameters.SchemeInLevel.Clear();
+		Gen.LevelParameters.SchemeInLevel.Add(new LevelParameter { LevelsGroupName = "Boss2" });
+		Gen.TimeToCreate = 0f;
+		Do("wait 2");
+		Assert.DoesNotContain(Gen.EnemiesOnLevel, e => e.IsBoss);
+		foreach (BasicEnemy e in Alive) e.ReceiveDamage(1000f);
+		Do("wait 4");
+		Assert.Contains(Gen.EnemiesOnLevel, e => e.EnemyType == EEnemy.BOSS_2);
+	}
+
+	[Fact]
+	public void AMissionWithoutAScriptIsGeneratedFromTheTuningWithItsBossWave()
+	{
+		Battle(5);
+		List<LevelParameter> waves = Gen.LevelParameters.SchemeInLevel;
+		Assert.Equal(39, Gen.LevelParameters.LevelNumber);
+		Assert.Equal("Boss1", waves.Last().LevelsGroupName);
+		List<LevelParameter> groups = waves.Where(w => w.Name.StartsWith("Group_")).ToList();
+		Assert.Equal(Gen.CyclesCount, groups.Count);
+		Assert.Equal(EEnemy.FOOTMAN_2, groups[0].Enemy);
+		Assert.Equal(0f, groups.Last().Pause);
+		Assert.All(waves, w => Assert.NotNull(Gen.GetScheme(w.LevelsGroupName).Enemies));
+		Assert.All(waves.Take(waves.Count - 1), w => Assert.Contains(w.Enemy, new[] { EEnemy.WARDER_1, EEnemy.WARDER_2, EEnemy.WARDER_3, EEnemy.FOOTMAN_1, EEnemy.FOOTMAN_2 }));
+		Assert.Equal(Gen.MaxLevelTime, waves.Sum(w => w.Pause), 3);
+	}
+
+	[Fact]
+	public void ArrowDamageGoesThroughArmourAndTheHeroLevel()
+	{
+		Battle(1, () => GlobalVariables.HeroLevel = 3);
+		BasicEnemy e = Alive[0];
+		e.Armor = 100f;
+		float health = e.Health;
+		PressOn(e);
+		Do("wait 0.9");
+		Do("release");
+		Assert.Equal(health - 10f * 100f / 200f * 1.03f, e.Health, 3);
+	}
+
+	[Fact]
+	public void ArrowsAxesStonesAndCastsHitTheFenceFromAfarAndMasonryBlocksSomeHits()
+	{
+		Battle();
+		foreach (EEnemy type in new[] { EEnemy.ARCHER_1, EEnemy.WARDER_3, EEnemy.CATAPULT_1, EEnemy.WIZARD_3 })
+		{
+			Gen.ClearGenerator();
+			Do("wait 0.5");
+			Gen.LevelParameters.SchemeInLevel.Clear();
+			Gen.GameStarted = false;
+			MainFence.Instance.Health = MainFence.Instance.MaxHealth;
+			Gen.GenerateGroup(Gen.GetScheme("Single"), type);
+			for (int i = 0; i < 60 && MainFence.Instance.Health == MainFence.Instance.MaxHealth; i++)
+			{
+				foreach (BasicEnemy e in Alive) if (e.EnemyType != type) e.Damage = 0f;
+				Do("wait 0.5");
+			}
+			Assert.True(MainFence.Instance.Health < MainFence.Instance.MaxHealth, type.ToString());
+			Assert.True(Alive.First(e => e.EnemyType == type).transform.position.z > 5f);
+		}
+		UpgradeItem masonry = UpgradesStorage.Instance.GetItem(UpgradeKey.Masonry);
+		masonry.CurrentLevel = 5;
+		masonry.IsUnlocked = true;
+		int blocked = 0;
+		for (int i = 0; i < 400; i++)
+		{
+			MainFence.Instance.Health = 100f;
+			if (!MainFence.Instance.ReceiveDamage(1f) && MainFence.Instance.Health == 100f) blocked++;
+		}
+		Assert.InRange(blocked, 60, 140);
+	}
+}
