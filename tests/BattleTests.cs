@@ -17,7 +17,7 @@ public class BattleTests
 	static string Do(string line) { return ConsolePlayer.Do(line); }
 	static Generator Gen { get { return Generator.Instance; } }
 	static List<BasicEnemy> Alive { get { return Gen.EnemiesOnLevel.Where(e => e != null && !e.IsDead).ToList(); } }
-	static string Screen { get { return WindowsController.Instance.ActiveScreen.name; } }
+	static string Shown { get { return WindowsController.Instance.ActiveScreen.name; } }
 
 	/// <summary>A new game; before is run on the main menu, then the mission's Play (and Battle when it is not mission 1).</summary>
 	static void Battle(int mission = 1, Action before = null, float settle = 1.5f)
@@ -61,7 +61,7 @@ public class BattleTests
 	{
 		Battle();
 		string s = Do("screen");
-		Assert.Equal("InGameGUI(Clone)", Screen);
+		Assert.Equal("InGameGUI(Clone)", Shown);
 		Assert.Contains("Coins: \"500\"", s);
 		Assert.Contains("Diamonds: \"10\"", s);
 		Assert.Contains("Mission: \"1\"", s);
@@ -133,7 +133,7 @@ public class BattleTests
 		Do("click Pause");
 		Do("click MainMenu");
 		Do("wait 1.5");
-		Assert.Equal("MainScreen(Clone)", Screen);
+		Assert.Equal("MainScreen(Clone)", Shown);
 		Assert.True(e == null);
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(BasicEnemy)));
 		Assert.Equal(1f, Time.timeScale);
@@ -148,7 +148,7 @@ public class BattleTests
 		for (int i = 0; i < 50 && !hero.IsPlaying("win"); i++) Do("wait 0.1");
 		Assert.True(hero.IsPlaying("win"));
 		Assert.Equal(100f, MainFence.Instance.Health);
-		for (int i = 0; i < 50 && (Screen != "WinScreen(Clone)" || WindowsController.Instance.Fade.activeSelf); i++) Do("wait 0.1");
+		for (int i = 0; i < 50 && (Shown != "WinScreen(Clone)" || WindowsController.Instance.Fade.activeSelf); i++) Do("wait 0.1");
 		Do("press 400 240");
 		Assert.True(WindowsController.Instance.ActiveScreen.GetComponent<Animation>().IsPlaying("LevelUp"));
 		Do("release");
@@ -172,7 +172,7 @@ public class BattleTests
 		Assert.Contains(log, l => l.StartsWith("Twitter: status"));
 		Do("click Continue");
 		Do("wait 1.5");
-		Assert.Equal("SkillsScreen(Clone)", Screen);
+		Assert.Equal("SkillsScreen(Clone)", Shown);
 	}
 
 	[Fact]
@@ -184,12 +184,12 @@ public class BattleTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(BasicEnemy)));
 		Assert.Equal(0, Gen.transform.childCount);
 		Do("wait 1.5");
-		Assert.Equal("GameOverScreen(Clone)", Screen);
+		Assert.Equal("GameOverScreen(Clone)", Shown);
 		Assert.Contains("Title: \"Defeat\"", Do("screen"));
 		Assert.Equal(1, GlobalVariables.ActiveMissionLevel);
 		Do("click Continue");
 		Do("wait 1.5");
-		Assert.Equal("SkillsScreen(Clone)", Screen);
+		Assert.Equal("SkillsScreen(Clone)", Shown);
 	}
 
 	[Fact]
@@ -252,13 +252,17 @@ public class BattleTests
 			Gen.GameStarted = false;
 			MainFence.Instance.Health = MainFence.Instance.MaxHealth;
 			Gen.GenerateGroup(Gen.GetScheme("Single"), type);
+			Do("wait 0.1");
+			BasicEnemy shooter = Alive.First(e => e.EnemyType == type);
+			foreach (BasicEnemy e in Alive.Where(e => e != shooter))
+				e.transform.position = shooter.transform.position + new Vector3(0f, 0f, 0.5f);
 			for (int i = 0; i < 60 && MainFence.Instance.Health == MainFence.Instance.MaxHealth; i++)
 			{
 				foreach (BasicEnemy e in Alive) if (e.EnemyType != type) e.Damage = 0f;
 				Do("wait 0.5");
 			}
 			Assert.True(MainFence.Instance.Health < MainFence.Instance.MaxHealth, type.ToString());
-			Assert.True(Alive.First(e => e.EnemyType == type).transform.position.z > 5f);
+			Assert.True(shooter.transform.position.z > 5f);
 		}
 		UpgradeItem masonry = UpgradesStorage.Instance.GetItem(UpgradeKey.Masonry);
 		masonry.CurrentLevel = 5;

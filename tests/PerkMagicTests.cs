@@ -176,6 +176,24 @@ public class PerkMagicTests
 		MainFence fence = MainFence.Instance;
 		fence.MaxHealth = 100000f;
 		fence.Health = 100000f;
+		int n = Generator.Instance.transform.childCount;
+		Catapult catapult = (Catapult)Spawn(EEnemy.CATAPULT_1, -3f, 14f, 1000f);
+		Assert.True(Generator.Instance.transform.childCount == n + 2, "escort");
+		Spawn(EEnemy.WARDER_1, -3f, 14.5f, 1000f, true);
+		bool stone = false, thrown = false;
+		for (int i = 0; i < 100 && !stone; i++)
+		{
+			Do("wait 0.1");
+			stone = All<BulletController>().Length > 0;
+		}
+		Spawn(EEnemy.WARDER_1, -3f, 13.5f, 1000f, true);
+		for (int i = 0; i < 100 && !thrown; i++)
+		{
+			Do("wait 0.1");
+			thrown = All<ThrowDebaff>().Length > 0;
+		}
+		Assert.True(catapult.EscortEnemy != null && stone && thrown);
+		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
 		BasicEnemy warder = Spawn(EEnemy.WARDER_1, -4.5f, 14f, 1000f);
 		Cover cover = (Cover)Spawn(EEnemy.COVER_1, -4.5f, 14.8f, 1000f);
 		Do("wait 0.1");
@@ -206,19 +224,6 @@ public class PerkMagicTests
 		Assert.Equal(h - 10f, fence.Health);
 		Do("wait 1.2");
 		Assert.True(shaman.IsDead);
-		int n = Generator.Instance.transform.childCount;
-		Catapult catapult = (Catapult)Spawn(EEnemy.CATAPULT_1, -3f, 14f, 1000f);
-		Assert.True(Generator.Instance.transform.childCount == n + 2, "escort");
-		Spawn(EEnemy.WARDER_1, -3f, 14.5f, 1000f, true);
-		Spawn(EEnemy.WARDER_1, -3f, 13.5f, 1000f, true);
-		bool stone = false, thrown = false;
-		for (int i = 0; i < 200 && !(stone && thrown); i++)
-		{
-			Do("wait 0.1");
-			stone |= All<BulletController>().Length > 0;
-			thrown |= All<ThrowDebaff>().Length > 0;
-		}
-		Assert.True(catapult.EscortEnemy != null && stone && thrown, catapult.EscortEnemy + " " + stone + " " + thrown);
 		for (int i = 0; i < 60 && wizard.State.MovementType != EMovementType.ATTACK; i++) Do("wait 0.5");
 		h = fence.Health;
 		Do("wait 2");
@@ -338,7 +343,7 @@ public class PerkMagicTests
 		float damage = e.Damage;
 		e.AddDebaff(EDebaff.EXTRA_DAMAGE);
 		Assert.Equal(damage * 2f, e.Damage);
-		Assert.Contains(All<BasicEffect>(), b => b.transform.parent == e.transform);
+		Assert.Contains(e.transform.Cast<Transform>(), c => c.name.StartsWith("BaffOnEnemy"));
 		Do("wait 5.1");
 		Assert.Equal(damage, e.Damage);
 		Assert.Equal(0, e.DebaffOnEnemy);
