@@ -189,37 +189,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		/// <summary>0 = x, 1 = y, 2 = z.</summary>
-		public int direction { get; set; } = 1;
-
-		internal override Bounds ComputeBounds()
-		{
-			Vector3 size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
-			size[direction] = Math.Max(height, radius * 2f);
-			Transform t = transform;
-			Vector3 e = size * 0.5f;
-			Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
-			for (int i = 0; i < 8; i++)
-				b.Encapsulate(t.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-			return b;
-		}
-
-		internal override void CopyFrom(Component source, Engine.CloneMap map)
-		{
-			base.CopyFrom(source, map);
-			CapsuleCollider s = (CapsuleCollider)source;
-			center = s.center;
-			radius = s.radius;
-			height = s.height;
-			direction = s.direction;
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		Vector3 force, torque;
