@@ -17,7 +17,7 @@ public class MoatDebaff : BasicDebaff
         DebaffTime = 3f;
         Enemy.MovingSpeed *= speedCoef;
         Enemy.State.MovingSpeed *= speedCoef;
-        Enemy.TimeToAttack *= attackSpeedCoef;
+        Enemy.TimeToAttack /= attackSpeedCoef;
     }
 
     public override void EndDebaff()
@@ -25,7 +25,7 @@ public class MoatDebaff : BasicDebaff
         base.EndDebaff();
         Enemy.MovingSpeed /= speedCoef;
         Enemy.State.MovingSpeed /= speedCoef;
-        Enemy.TimeToAttack /= attackSpeedCoef;
+        Enemy.TimeToAttack *= attackSpeedCoef;
     }
 
 

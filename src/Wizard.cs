@@ -34,7 +34,11 @@ public class Wizard : BasicEnemy
 
 	public override void Update ()
 	{
-		if(IsDead) return;
+		if(IsDead)
+		{
+			State.Update();
+			return;
+		}
 		if(State.MovementType == EMovementType.TELEPORT)
 		{
 			base.Update();

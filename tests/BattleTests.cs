@@ -225,6 +225,9 @@ public class BattleTests
 		Assert.All(waves, w => Assert.NotNull(Gen.GetScheme(w.LevelsGroupName).Enemies));
 		Assert.All(waves.Take(waves.Count - 1), w => Assert.Contains(w.Enemy, new[] { EEnemy.WARDER_1, EEnemy.WARDER_2, EEnemy.WARDER_3, EEnemy.FOOTMAN_1, EEnemy.FOOTMAN_2 }));
 		Assert.Equal(Gen.MaxLevelTime, waves.Sum(w => w.Pause), 3);
+		LevelStatistics.ActiveLevel = 101;   // past the last tier's first mission, the last tier stays
+		Gen.RefreshEnemiesForLevel();
+		Assert.Contains(Gen.GetEnemyForLevel(0), new[] { EEnemy.WARDER_3, EEnemy.FOOTMAN_3, EEnemy.KNIGHT_3, EEnemy.ARCHER_3, EEnemy.WIZARD_3 });
 	}
 
 	[Fact]
@@ -263,7 +266,26 @@ public class BattleTests
 			}
 			Assert.True(MainFence.Instance.Health < MainFence.Instance.MaxHealth, type.ToString());
 			Assert.True(shooter.transform.position.z > 5f);
+			if (type == EEnemy.CATAPULT_1) Assert.InRange(shooter.transform.position.z, 15.5f, Gen.ZPoint);   // behind where its load lands
 		}
+		Gen.ClearGenerator();
+		Do("wait 0.5");
+		MainFence.Instance.Health = MainFence.Instance.MaxHealth;
+		EnemyScheme one = new EnemyScheme { Enemies = new List<EnemySchemeParameter> { new EnemySchemeParameter { EnemyType = 1 } } };
+		List<BasicEnemy> archers = new List<BasicEnemy>();
+		for (int i = 0; i < 2; i++)
+		{
+			Gen.GenerateGroup(one, EEnemy.ARCHER_1);
+			Transform t = Gen.transform.GetChild(Gen.transform.childCount - 1);
+			t.position = new Vector3(0f, -1f, Gen.ZPoint);
+			archers.Add(t.GetComponent<BasicEnemy>());
+		}
+		Do("wait 0.1");
+		foreach (BasicEnemy e in archers) e.Health = 100000f;
+		Do("wait 8");
+		Shoot(8f, archers[0]);   // two archers at one spot, shot at by the hero, keep shooting
+		Assert.DoesNotContain(log, l => l.StartsWith("Error"));
+		Assert.True(MainFence.Instance.Health <= MainFence.Instance.MaxHealth - 3 * archers[0].Damage);
 		UpgradeItem masonry = UpgradesStorage.Instance.GetItem(UpgradeKey.Masonry);
 		masonry.CurrentLevel = 5;
 		masonry.IsUnlocked = true;

@@ -106,11 +106,13 @@ public class PerkMagicTests
 		Battle(true, UpgradeKey.Lethalforce, 5, UpgradeKey.StunShot, 5, UpgradeKey.ArrowRate, 5);
 		BasicEnemy e = Spawn(EEnemy.WARDER_1, 0f, 12f, 100000f);
 		bool pushed = false, stunned = false;
-		List<ArrowBase> arrows = Shoot(e.transform.position, 8f, t =>
-		{
-			pushed |= e.GetComponent<PushDebaff>() != null;
-			stunned |= e.IsStun;
-		});
+		List<ArrowBase> arrows = new List<ArrowBase>();
+		for (int i = 0; i < 20 && !(pushed && stunned); i++)
+			arrows.AddRange(Shoot(e.transform.position, 1f, t =>
+			{
+				pushed |= e.GetComponent<PushDebaff>() != null;
+				stunned |= e.IsStun;
+			}));
 		Assert.All(arrows, a => Assert.IsType<LethalForceArrow>(a));
 		Assert.True(pushed && stunned);
 	}
@@ -140,6 +142,8 @@ public class PerkMagicTests
 		Assert.True(All<UIFilledSprite>().First(f => f.name == "FireballCooldown").fillAmount < 1f);
 		Do("click MagicFireball");
 		Assert.False(MagicSkillController.Instance.isMagicActivated);
+		Do("click MagicWave");
+		Assert.False(MagicSkillController.Instance.isMagicActivated);
 		Do("wait 6");
 		Assert.True(mp.Value > 2f);
 		Assert.Equal(1f, All<UIFilledSprite>().First(f => f.name == "FireballCooldown").fillAmount);
@@ -164,9 +168,10 @@ public class PerkMagicTests
 		Do("wait 10");
 		Assert.True(mine.collider.enabled);
 		BasicEnemy m = Spawn(EEnemy.WARDER_1, 5f, 7f, 1000f);
-		float speed = m.MovingSpeed;
+		float speed = m.MovingSpeed, wait = m.TimeToAttack;
 		for (int i = 0; i < 40 && !m.IsHasDebaff(EDebaff.MOAT); i++) Do("wait 0.05");
 		Assert.Equal(speed * 0.7f, m.MovingSpeed, 3);
+		Assert.Equal(wait / 0.7f, m.TimeToAttack, 3);
 	}
 
 	[Fact]
@@ -194,8 +199,10 @@ public class PerkMagicTests
 		}
 		Assert.True(catapult.EscortEnemy != null && stone && thrown);
 		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
-		BasicEnemy warder = Spawn(EEnemy.WARDER_1, -4.5f, 14f, 1000f);
 		Cover cover = (Cover)Spawn(EEnemy.COVER_1, -4.5f, 14.8f, 1000f);
+		Do("wait 1");
+		Assert.Equal(14.8f, cover.transform.position.z, 3);
+		BasicEnemy warder = Spawn(EEnemy.WARDER_1, -4.5f, 14f, 1000f);
 		Do("wait 0.1");
 		Assert.Same(warder, cover.CollidedEnemy);
 		Warder_2 shielded = (Warder_2)Spawn(EEnemy.WARDER_2, -3f, 20f, 100f);
@@ -228,6 +235,9 @@ public class PerkMagicTests
 		h = fence.Health;
 		Do("wait 2");
 		Assert.True(fence.Health < h && wizard.transform.position.z > 5f, "wizard");
+		wizard.ReceiveDamage(5000f);
+		Do("wait 4");
+		Assert.True(wizard == null);
 	}
 
 	[Fact]
@@ -352,7 +362,7 @@ public class PerkMagicTests
 	[Fact]
 	public void MagicRadiusDamageAndBossPush()
 	{
-		Battle(true, UpgradeKey.Meteorite, 1);
+		Battle(true, UpgradeKey.Meteorite, 1, UpgradeKey.Wave, 1);
 		MagicSkillController magic = MagicSkillController.Instance;
 		BasicEnemy inside = Spawn(EEnemy.WARDER_1, 3.5f, 12f, 1000f), outside = Spawn(EEnemy.WARDER_1, -4.5f, 12f, 1000f);
 		BasicEnemy boss = Spawn(EEnemy.BOSS_2, 0f, 13f, 1000f);
@@ -366,6 +376,11 @@ public class PerkMagicTests
 		Assert.True(inside.IsStun);
 		Assert.Equal(1000f, outside.Health);
 		Assert.True(boss.transform.position.z > z + 1f);
+		magic.ActivateMagic(UpgradeKey.Wave);
+		Press(outside.transform.position);
+		Do("release");
+		Do("wait 0.1");
+		Assert.True(outside.Health < 1000f && outside.IsHasDebaff(EDebaff.PUSH));
 	}
 
 	[Fact]

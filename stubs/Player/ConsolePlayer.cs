@@ -53,7 +53,7 @@ public static class ConsolePlayer
 			case "click":
 				GameObject target = Find(words, 2);
 				if (target == null) return "no active object " + Rest(words, 1) + "\n";
-				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Topmost(target).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
 				if (words.Length < 2) return "usage: type NAME TEXT\n";
@@ -99,6 +99,18 @@ public static class ConsolePlayer
 			if (go.transform.parent == null) Collect(go, name, found);
 		if (number == 0) return found.Count == 0 ? null : found[found.Count - 1];
 		return number <= found.Count ? found[number - 1] : null;
+	}
+
+	/// <summary>What a tap on the object reaches: an active child with a collider is drawn over it and
+	/// takes the tap, as the device's UI raycast takes the topmost widget.</summary>
+	static GameObject Topmost(GameObject go)
+	{
+		foreach (Transform child in go.transform)
+		{
+			Collider collider = child.GetComponent<Collider>();
+			if (child.gameObject.activeSelf && collider != null && collider.enabled) return Topmost(child.gameObject);
+		}
+		return go;
 	}
 
 	static void Collect(GameObject go, string name, List<GameObject> found)

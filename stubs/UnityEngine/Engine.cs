@@ -1064,6 +1064,7 @@ namespace UnityEngine
 			ProcessInvokes();
 			foreach (Animation a in animations.ToArray())
 				if (!a.destroyed && a.enabledFlag && a.go.activeCached) a.Advance(deltaTime);
+			RunStarts();   // scripts created during this frame start before their first physics step
 			Physics.Simulate(deltaTime);
 			RunUpdates("LateUpdate");
 			ProcessCoroutines(true);

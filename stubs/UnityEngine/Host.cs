@@ -30,7 +30,8 @@ namespace UnityEngine
 		public static void Reset() { Engine.Reset(); }
 
 		/// <summary>One frame: input, Start for new scripts, Update, coroutines and invokes, animations,
-		/// physics and triggers, LateUpdate, end-of-frame coroutines, then the destroys of the frame.</summary>
+		/// Start for scripts created since, physics and triggers, LateUpdate, end-of-frame coroutines,
+		/// then the destroys of the frame.</summary>
 		public static void Step() { Engine.Step(); }
 
 		/// <summary>Steps until that much unscaled time has passed.</summary>
