@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Upgrades;
 using Xunit;
@@ -69,9 +70,9 @@ public class BattleTests
 		Assert.Contains("LifeBar(Clone): slider 1", s);
 		Assert.Equal(new[] { "Group2", "Single" }, Gen.LevelParameters.SchemeInLevel.Select(p => p.LevelsGroupName));
 		Assert.Equal(9f, Gen.MaxLevelTime);
-		float knob = GameObject.Find("Knob").transform.localPosition.x;
+		Assert.Contains("ProgressLine: mission 5% done", s);
 		Do("wait 4");
-		Assert.True(GameObject.Find("Knob").transform.localPosition.x < knob);
+		Assert.Contains("ProgressLine: mission 50% done", Do("screen"));
 		Assert.Equal(3, Gen.Generated);
 	}
 
@@ -97,7 +98,10 @@ public class BattleTests
 	{
 		Battle();
 		BasicEnemy e = Alive[0];
-		Shoot(1f, e);
+		Match aim = Regex.Match(Do("screen"), @"LifeBar\(Clone\): slider 1 (press \S+ \S+)\n");
+		Do(aim.Groups[1].Value);   // the point the screen gives for the enemy's life bar
+		Do("wait 1");
+		Do("release");
 		Assert.True(e.Health < e.MaxHealth);
 		Shoot(4f, e);
 		Assert.True(e.IsDead);

@@ -80,6 +80,7 @@ public class MenuTests
 		Assert.Contains("SkillName: \"Fire arrow\"", s);
 		Assert.Contains("SkillPrice: \"5\"", s);
 		Assert.Contains("SkillCurrency: sprite Brilliant", s);
+		Assert.DoesNotContain("Activate:", s);
 		Assert.Contains("Tutorial_3(Clone):", s);
 		s = Run("click Unlock", "click Upgrade");
 		Assert.Equal(95, GlobalVariables.Diamonds);
@@ -261,6 +262,8 @@ public class MenuTests
 			string s = New();
 			Assert.Contains("PlayerLevel: \"Уровень 1\"", s);
 			Assert.Contains("Title: \"Защита крепости\"", s);
+			s = Run("type LevelNumber 2", "click Play", "wait 2", "click HeroPage", "click FireArrow");
+			Assert.Contains("NextValueName: \"Далее:\"", s);
 		}
 		finally { Environment.SetEnvironmentVariable("LANG", lang); }
 	}

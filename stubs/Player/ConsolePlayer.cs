@@ -77,7 +77,7 @@ public static class ConsolePlayer
 				Host.Run(words.Length > 1 ? Number(words[1]) : 1f);
 				return "";
 			case "screen":
-				return UIScreen.Dump();
+				return UIScreen.Dump(Battle);
 			default:
 				return "unknown command " + words[0] + "\n";
 		}
@@ -99,6 +99,20 @@ public static class ConsolePlayer
 			if (go.transform.parent == null) Collect(go, name, found);
 		if (number == 0) return found.Count == 0 ? null : found[found.Count - 1];
 		return number <= found.Count ? found[number - 1] : null;
+	}
+
+	/// <summary>What a person sees of the battle field: where to press to hit the enemy under each life
+	/// bar, and how far the mission has come on the progress line.</summary>
+	static string Battle(GameObject go)
+	{
+		LifeBar bar = go.GetComponent<LifeBar>();
+		if (bar != null && bar.IsMovable)
+		{
+			Vector3 point = bar.GUICamera.WorldToScreenPoint(go.transform.position);
+			return "press " + Math.Round(point.x) + " " + Math.Round(point.y);
+		}
+		ProgressLine line = go.GetComponent<ProgressLine>();
+		return line == null ? null : "mission " + Math.Round(Math.Min(line.Value, 1f) * 100f) + "% done";
 	}
 
 	/// <summary>What a tap on the object reaches: an active child with a collider is drawn over it and

@@ -224,18 +224,19 @@ public static class NGUITools
 	}
 }
 
-/// <summary>The player's text view of the screen: each active object with UI parts, one a line.</summary>
+/// <summary>The player's text view of the screen: each active object with UI parts, one a line;
+/// more, when given, adds what the host shows of an object beyond its widgets.</summary>
 public static class UIScreen
 {
-	public static string Dump()
+	public static string Dump(System.Func<GameObject, string> more = null)
 	{
 		StringBuilder text = new StringBuilder();
 		foreach (GameObject go in Host.SceneObjects())
-			if (go.transform.parent == null) Dump(go, text);
+			if (go.transform.parent == null) Dump(go, text, more);
 		return text.ToString();
 	}
 
-	static void Dump(GameObject go, StringBuilder text)
+	static void Dump(GameObject go, StringBuilder text, System.Func<GameObject, string> more)
 	{
 		if (!go.activeSelf) return;
 		List<string> parts = new List<string>();
@@ -253,8 +254,10 @@ public static class UIScreen
 		Collider collider = go.GetComponent<Collider>();
 		if (collider != null && collider.enabled && (go.GetComponent<UIButtonMessage>() != null || checkbox != null))
 			parts.Add("(click)");
+		string extra = more == null ? null : more(go);
+		if (!string.IsNullOrEmpty(extra)) parts.Add(extra);
 		if (parts.Count > 0) text.Append(go.name).Append(": ").Append(string.Join(" ", parts)).Append('\n');
-		foreach (Transform child in go.transform) Dump(child.gameObject, text);
+		foreach (Transform child in go.transform) Dump(child.gameObject, text, more);
 	}
 
 	static string F(float value)
