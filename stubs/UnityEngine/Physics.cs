@@ -15,11 +15,7 @@ namespace UnityEngine
 		internal Collider mCollider;
 
 		public Vector3 point { get { return mPoint; } set { mPoint = value; } }
-		public Vector3 normal { get { return mNormal; } set { mNormal = value; } }
 		public float distance { get { return mDistance; } set { mDistance = value; } }
-		public Collider collider { get { return mCollider; } }
-		public Transform transform { get { return mCollider == null ? null : mCollider.transform; } }
-		public Rigidbody rigidbody { get { return mCollider == null ? null : mCollider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component
@@ -49,8 +45,6 @@ namespace UnityEngine
 		internal virtual Bounds ComputeBounds() { return new Bounds(transform.position, Vector3.zero); }
 
 		internal bool Live { get { return !destroyed && enabledFlag && !ReferenceEquals(go, null) && go.activeCached; } }
-
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
@@ -140,9 +134,6 @@ namespace UnityEngine
 		Vector3 mCenter = Vector3.zero;
 		float mRadius = 0.5f;
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
-		public float radius { get { return mRadius; } set { mRadius = value; } }
-
 		internal override bool GetSphere(out Vector3 c, out float r)
 		{
 			Transform t = transform;
@@ -203,19 +194,6 @@ namespace UnityEngine
 		public bool freezeRotation { get; set; }
 		public bool detectCollisions { get; set; } = true;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
-		public bool IsSleeping() { return velocity == Vector3.zero && angularVelocity == Vector3.zero; }
-
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -228,13 +206,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += f; break;
 			}
 		}
-
-		public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
-
-		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
-		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
-		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 
 		/// <summary>The body is taken as a unit sphere of its mass (inertia = mass).</summary>
 		public void AddTorque(Vector3 t, ForceMode mode)
@@ -249,9 +220,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: angularVelocity += t; break;
 			}
 		}
-
-		public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t), ForceMode.Force); }
-		public void AddRelativeTorque(Vector3 t, ForceMode mode) { AddTorque(transform.TransformDirection(t), mode); }
 
 		internal void Integrate(float dt)
 		{
@@ -291,25 +259,13 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		// ---- raycasts ----
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask); }
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(ray, out h, distance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 
 		/// <summary>Nearest hit of the ray against enabled colliders (triggers included) on the masked layers.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -324,10 +280,6 @@ namespace UnityEngine
 			return any;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask) { return RaycastAll(new Ray(origin, direction), distance, layerMask); }
-
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
@@ -339,14 +291,6 @@ namespace UnityEngine
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end) { RaycastHit h; return Linecast(start, end, out h, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit h; return Linecast(start, end, out h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-		{
-			return Raycast(new Ray(start, end - start), out hitInfo, (end - start).magnitude, layerMask);
 		}
 
 		// ---- overlap ----
@@ -364,14 +308,6 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public static bool CheckSphere(Vector3 position, float radius) { return OverlapSphere(position, radius).Length > 0; }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return OverlapSphere(position, radius, layerMask).Length > 0; }
-
-		public static void IgnoreCollision(Collider a, Collider b) { }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 
 		/// <summary>Slab test of a ray against a box; false when the origin is inside or the box is behind.</summary>
 		internal static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float distance, out Vector3 normal)
@@ -513,9 +449,6 @@ namespace UnityEngine
 	{
 		int mMask;
 
-		public int value { get { return mMask; } set { mMask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.mMask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m = new LayerMask(); m.mMask = intVal; return m; }
 
 		static string[] names;
@@ -552,23 +485,6 @@ namespace UnityEngine
 			for (int i = 0; i < 32; i++)
 				if (n[i] != null && n[i] == layerName) return i;
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer > 31) return "";
-			return Names[layer] ?? "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string s in layerNames)
-			{
-				int l = NameToLayer(s);
-				if (l >= 0) mask |= 1 << l;
-			}
-			return mask;
 		}
 	}
 }
