@@ -5,23 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1 }
 
 	public static class Screen
 	{
 		public static int width { get { return 800; } }
 		public static int height { get { return 480; } }
-		public static float dpi { get { return 160f; } }
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static bool showCursor { get; set; } = true;
-		public static bool lockCursor { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public sealed class Camera : Behaviour
@@ -51,29 +40,12 @@ namespace UnityEngine
 		}
 
 		public static Camera mainCamera { get { return main; } }
-		public static Camera current { get { return main; } }
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> l = new List<Camera>();
-				foreach (Camera c in Engine.cameras)
-					if (!c.destroyed && c.enabledFlag && c.go.activeCached) l.Add(c);
-				return l.ToArray();
-			}
-		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public Rect pixelRect
 		{
 			get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 
 		public float aspect
 		{
@@ -85,8 +57,6 @@ namespace UnityEngine
 			}
 			set { mAspect = value; }
 		}
-
-		public void ResetAspect() { mAspect = -1f; }
 
 		Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 		Vector3 FromCamera(Vector3 local) { return transform.position + transform.rotation * local; }
@@ -125,7 +95,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
 		/// <summary>A ray from the near plane through the viewport point.</summary>
@@ -160,25 +129,10 @@ namespace UnityEngine
 		Material mMaterial;
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public bool isVisible { get { return mEnabled && go.activeInHierarchy; } }
 		public bool castShadows { get; set; } = true;
 		public bool receiveShadows { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public Material sharedMaterial { get; set; }
-
-		public Material material
-		{
-			get
-			{
-				if (mMaterial == null) mMaterial = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
-				return mMaterial;
-			}
-			set { mMaterial = value; }
-		}
-
-		public Material[] materials { get { return new[] { material }; } set { material = value != null && value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		internal override void CopyFrom(Component source, Engine.CloneMap map)
 		{
@@ -193,26 +147,10 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-
-	public class Texture : Object
-	{
-		public int width { get; set; } = 1;
-		public int height { get; set; } = 1;
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
 	}
-
-	public class Font : Object { }
 
 	public class Material : Object
 	{
@@ -229,16 +167,5 @@ namespace UnityEngine
 		public Material(string contents) { }
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = 2000;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-		public bool HasProperty(string propertyName) { return props.ContainsKey(propertyName); }
-		public void SetColor(string propertyName, Color c) { props[propertyName] = c; }
-		public Color GetColor(string propertyName) { object v; return props.TryGetValue(propertyName, out v) && v is Color ? (Color)v : Color.white; }
-		public void SetFloat(string propertyName, float f) { props[propertyName] = f; }
-		public float GetFloat(string propertyName) { object v; return props.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
-		public void SetTexture(string propertyName, Texture t) { props[propertyName] = t; }
-		public Texture GetTexture(string propertyName) { object v; return props.TryGetValue(propertyName, out v) ? v as Texture : null; }
 	}
 }
