@@ -7,10 +7,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+	public enum AnimationBlendMode { }
 
 	public sealed class AnimationEvent
 	{
@@ -31,12 +30,6 @@ namespace UnityEngine
 		public float length { get; internal set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-
-		public AnimationEvent[] events
-		{
-			get { return eventList.ToArray(); }
-			set { eventList.Clear(); if (value != null) foreach (AnimationEvent e in value) AddEvent(e); }
-		}
 
 		public void AddEvent(AnimationEvent evt)
 		{
@@ -89,22 +82,6 @@ namespace UnityEngine
 			get { return mTime; }
 			set { mTime = value; version++; fresh = value <= 0f; }
 		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? mTime / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		internal WrapMode EffectiveWrap
 		{
@@ -180,8 +157,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
-		public int GetClipCount() { return states.Count; }
-
 		public AnimationClip GetClip(string name)
 		{
 			AnimationState s = this[name];
@@ -194,12 +169,6 @@ namespace UnityEngine
 			if (s != null) { s.clip = clip; return; }
 			states.Add(new AnimationState(this, clip, newName));
 		}
-
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
-
-		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
 
 		string DefaultStateName()
 		{
@@ -235,7 +204,6 @@ namespace UnityEngine
 		/// <summary>The fade is not blended here: the target plays at once and the others stop.</summary>
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
 		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 
 		/// <summary>Plays the state alongside the others at that weight (weight 0 stops it).</summary>
@@ -252,42 +220,13 @@ namespace UnityEngine
 			s.weight = targetWeight;
 		}
 
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
-
-		/// <summary>Simplified: plays now when nothing else plays, otherwise the state is only returned.</summary>
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
-		{
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
-			return this[animation];
-		}
-
 		public void Stop()
 		{
 			foreach (AnimationState s in states) s.Stop();
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) s.Stop();
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states) s.time = 0f;
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) s.time = 0f;
-		}
-
 		/// <summary>Nothing is posed here, so sampling has no effect.</summary>
 		public void Sample() { }
-
-		public void SyncLayer(int layer) { }
 
 		internal override void EngineEnable()
 		{
@@ -399,11 +338,6 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object
 	{
-		public float length { get; internal set; } = 1f;
-		public int samples { get { return 44100; } }
-		public int channels { get { return 1; } }
-		public int frequency { get { return 44100; } }
-		public bool isReadyToPlay { get { return true; } }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -422,39 +356,14 @@ namespace UnityEngine
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 
-		/// <summary>Playing until the clip's length has passed in real time (or for ever when looping).</summary>
-		public bool isPlaying
-		{
-			get
-			{
-				if (!mPlaying || clip == null) return false;
-				if (loop) return true;
-				float p = Math.Abs(pitch) > 1e-6f ? Math.Abs(pitch) : 1f;
-				return Engine.unscaledTime - startTime < clip.length / p;
-			}
-		}
-
-		public float time
-		{
-			get { return isPlaying ? (float)(Engine.unscaledTime - startTime) : 0f; }
-			set { startTime = Engine.unscaledTime - value; }
-		}
-
 		public void Play()
 		{
 			mPlaying = true;
 			startTime = Engine.unscaledTime;
 		}
 
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { mPlaying = false; }
-		public void Pause() { mPlaying = false; }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 
 		internal override void EngineEnable()
 		{
@@ -478,11 +387,5 @@ namespace UnityEngine
 			minDistance = s.minDistance;
 			maxDistance = s.maxDistance;
 		}
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }
