@@ -9,37 +9,18 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		IPhonePlayer = 8, Android = 11
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
-		Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
-		Hugarian = 18, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24,
-		Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31,
-		Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39,
-		Unknown = 40
+		English = 10,
+		Russian = 30
 	}
-
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static string unityVersion { get { return "4.6.9f1"; } }
-		public static int loadedLevel { get { return 0; } }
-		public static string loadedLevelName { get { return "Main"; } }
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		/// <summary>Russian when the environment's LANG starts with "ru", English otherwise.</summary>
 		public static SystemLanguage systemLanguage
@@ -69,18 +50,6 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fortdefence");
 			return path;
 		}
-
-		/// <summary>The device quits at the end of the current frame (at once when called outside a frame).</summary>
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-			Engine.quitRequested = true;
-			if (!Engine.inStep) Engine.Quit();
-		}
-
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
-		public static void LoadLevel(int index) { Debug.Log("Application.LoadLevel " + index); }
-		public static void LoadLevel(string name) { Debug.Log("Application.LoadLevel " + name); }
 	}
 
 	/// <summary>Stored in PlayerPrefs.txt in persistentDataPath, one "key TAB type TAB value" line each.</summary>
@@ -186,7 +155,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return key != null && Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (key != null) Data.Remove(key); }
 		public static void DeleteAll() { Data.Clear(); }
 
 		public static void Save()
@@ -204,41 +172,20 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Engine.Log(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Engine.Log("Warning: " + Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Engine.Log("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Engine.LogException(exception); }
-		public static void LogException(Exception exception, Object context) { Engine.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	/// <summary>Frame time as the host steps it: fixed steps of Host.FrameStep, scaled by timeScale.</summary>
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.deltaTime; } }
-		public static float smoothDeltaTime { get { return Engine.deltaTime; } }
-		public static float unscaledDeltaTime { get { return Engine.unscaledDeltaTime; } }
 		public static float time { get { return (float)Engine.time; } }
-		public static float timeSinceLevelLoad { get { return (float)Engine.time; } }
-		public static float unscaledTime { get { return (float)Engine.unscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.unscaledTime; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)Engine.time; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		public static float timeScale
 		{
