@@ -48,10 +48,6 @@ namespace UnityEngine
 			placeholders.Clear();
 		}
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
 		/// <summary>
 		/// TextAsset: the first of path.xml/.txt/.json/.bytes. GameObject or a component type: path.prefab,
 		/// built once and kept as a template (or that component of its root). Other asset types (AudioClip,
@@ -80,26 +76,7 @@ namespace UnityEngine
 			return Placeholder(path, t);
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> result = new List<Object>();
-			string dir = Path.Combine(Root, Normalize(path));
-			if (!Directory.Exists(dir)) return result.ToArray();
-			HashSet<string> seen = new HashSet<string>();
-			foreach (string file in Directory.GetFiles(dir))
-			{
-				string rel = Normalize(Path.Combine(Normalize(path), Path.GetFileNameWithoutExtension(file)));
-				if (!seen.Add(rel)) continue;
-				Object o = Load(rel, systemTypeInstance);
-				if (o != null) result.Add(o);
-			}
-			return result.ToArray();
-		}
-
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		static TextAsset LoadText(string path)
 		{
