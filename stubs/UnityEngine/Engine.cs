@@ -86,8 +86,6 @@ namespace UnityEngine
 			return l.Count > 0 ? l[0] : null;
 		}
 
-		internal static List<Object> FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
-
 		static List<Object> FindObjectsOfType(Type type, bool firstOnly)
 		{
 			List<Object> result = new List<Object>();
@@ -803,13 +801,6 @@ namespace UnityEngine
 			if (!received) NoReceiver(name, options);
 		}
 
-		internal static void SendMessageUpwards(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = go.tr; t != null; t = t.parentT) received |= SendTo(t.go, name, arg, hasArg);
-			if (!received) NoReceiver(name, options);
-		}
-
 		// ---- coroutines --------------------------------------------------------------------------------
 
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -977,13 +968,6 @@ namespace UnityEngine
 		{
 			foreach (InvokeEntry e in invokes)
 				if (e.owner == (object)owner && (name == null || e.name == name)) e.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in invokes)
-				if (!e.cancelled && e.owner == (object)owner && (name == null || e.name == name)) return true;
-			return false;
 		}
 
 		static void ProcessInvokes()
