@@ -59,7 +59,6 @@ public class UIInput : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 }
 
 public class UIImageButton : MonoBehaviour

@@ -21,9 +21,7 @@ namespace Prime31
 
 public enum GPGToastPlacement
 {
-	GPG_GRAVITY_TOP,
-	GPG_GRAVITY_BOTTOM,
-	GPG_GRAVITY_CENTER
+	GPG_GRAVITY_BOTTOM
 }
 
 public class GPGAchievementMetadata
