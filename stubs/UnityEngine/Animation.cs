@@ -343,7 +343,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		bool mPlaying;
-		double startTime;
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
@@ -359,7 +358,6 @@ namespace UnityEngine
 		public void Play()
 		{
 			mPlaying = true;
-			startTime = Engine.unscaledTime;
 		}
 
 		public void PlayOneShot(AudioClip clip) { }

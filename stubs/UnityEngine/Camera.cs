@@ -1,7 +1,6 @@
 // Part of the stand-in for the Unity engine: Camera projections, Screen, renderers and art placeholders
 // (nothing is drawn; these keep state and do the math).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -148,24 +147,8 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class Shader : Object
-	{
-	}
-
 	public class Material : Object
 	{
-		readonly Dictionary<string, object> props = new Dictionary<string, object>();
-
 		internal Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source)
-		{
-			shader = source.shader;
-			name = source.name;
-			foreach (KeyValuePair<string, object> p in source.props) props[p.Key] = p.Value;
-		}
-		public Material(string contents) { }
-
-		public Shader shader { get; set; }
 	}
 }

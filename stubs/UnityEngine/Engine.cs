@@ -34,12 +34,9 @@ namespace UnityEngine
 		internal static double time;
 		internal static double unscaledTime;
 		internal static float deltaTime;
-		internal static float unscaledDeltaTime;
 		internal static float timeScale = 1f;
 		internal static int frameCount;
 		internal static bool inEndOfFrame;
-		internal static bool quitRequested;
-		internal static bool inStep;
 
 		internal static void RegisterGameObject(GameObject go)
 		{
@@ -1026,17 +1023,13 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			inStep = true;
-			try { StepFrame(); }
-			finally { inStep = false; }
-			if (quitRequested) Quit();
+			StepFrame();
 		}
 
 		static void StepFrame()
 		{
 			frameCount++;
 			float dt = Host.FrameStep;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
@@ -1087,11 +1080,9 @@ namespace UnityEngine
 			time = 0;
 			unscaledTime = 0;
 			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 			inEndOfFrame = false;
-			quitRequested = false;
 			Time.fixedDeltaTime = 0.02f;
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			Input.Reset();
@@ -1102,7 +1093,6 @@ namespace UnityEngine
 
 		internal static void Quit()
 		{
-			quitRequested = false;
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (!mb.destroyed && mb.go.activeCached) CallMessage(mb, "OnApplicationQuit");
 			foreach (MonoBehaviour mb in behaviours.ToArray())

@@ -32,11 +32,6 @@ namespace UnityEngine
 			activeCached = !isAsset;
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return tr; } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -85,7 +80,6 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
-		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
 
 		public Component GetComponent(Type type)
 		{

@@ -1,6 +1,5 @@
 // Part of the stand-in for the Unity engine: Input driven by the host (one touch = mouse button 0, keys),
 // KeyCode and Gizmos (no-op).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

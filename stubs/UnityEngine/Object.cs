@@ -149,7 +149,6 @@ namespace UnityEngine
 	/// <summary>Java bridge of the device; on this host it holds nothing and answers defaults.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
 		public void Dispose() { }
 	}
 }

@@ -10,9 +10,8 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		internal Vector3 mPoint, mNormal;
+		internal Vector3 mPoint;
 		internal float mDistance;
-		internal Collider mCollider;
 
 		public Vector3 point { get { return mPoint; } set { mPoint = value; } }
 		public float distance { get { return mDistance; } set { mDistance = value; } }
@@ -52,10 +51,8 @@ namespace UnityEngine
 			float d;
 			Vector3 n;
 			if (!RayTest(ray, out d, out n) || d > distance) return false;
-			hitInfo.mCollider = this;
 			hitInfo.mDistance = d;
 			hitInfo.mPoint = ray.GetPoint(d);
-			hitInfo.mNormal = n;
 			return true;
 		}
 
