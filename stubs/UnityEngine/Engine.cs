@@ -34,12 +34,9 @@ namespace UnityEngine
 		internal static double time;
 		internal static double unscaledTime;
 		internal static float deltaTime;
-		internal static float unscaledDeltaTime;
 		internal static float timeScale = 1f;
 		internal static int frameCount;
 		internal static bool inEndOfFrame;
-		internal static bool quitRequested;
-		internal static bool inStep;
 
 		internal static void RegisterGameObject(GameObject go)
 		{
@@ -85,8 +82,6 @@ namespace UnityEngine
 			List<Object> l = FindObjectsOfType(type, true);
 			return l.Count > 0 ? l[0] : null;
 		}
-
-		internal static List<Object> FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
 
 		static List<Object> FindObjectsOfType(Type type, bool firstOnly)
 		{
@@ -803,13 +798,6 @@ namespace UnityEngine
 			if (!received) NoReceiver(name, options);
 		}
 
-		internal static void SendMessageUpwards(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = go.tr; t != null; t = t.parentT) received |= SendTo(t.go, name, arg, hasArg);
-			if (!received) NoReceiver(name, options);
-		}
-
 		// ---- coroutines --------------------------------------------------------------------------------
 
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -979,13 +967,6 @@ namespace UnityEngine
 				if (e.owner == (object)owner && (name == null || e.name == name)) e.cancelled = true;
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in invokes)
-				if (!e.cancelled && e.owner == (object)owner && (name == null || e.name == name)) return true;
-			return false;
-		}
-
 		static void ProcessInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
@@ -1042,17 +1023,13 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			inStep = true;
-			try { StepFrame(); }
-			finally { inStep = false; }
-			if (quitRequested) Quit();
+			StepFrame();
 		}
 
 		static void StepFrame()
 		{
 			frameCount++;
 			float dt = Host.FrameStep;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
@@ -1104,11 +1081,9 @@ namespace UnityEngine
 			time = 0;
 			unscaledTime = 0;
 			deltaTime = 0f;
-			unscaledDeltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 			inEndOfFrame = false;
-			quitRequested = false;
 			Time.fixedDeltaTime = 0.02f;
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			Input.Reset();
@@ -1119,7 +1094,6 @@ namespace UnityEngine
 
 		internal static void Quit()
 		{
-			quitRequested = false;
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (!mb.destroyed && mb.go.activeCached) CallMessage(mb, "OnApplicationQuit");
 			foreach (MonoBehaviour mb in behaviours.ToArray())
