@@ -450,14 +450,13 @@ namespace UnityEngine
 
 		static string[] names;
 
-		/// <summary>Layer names: Unity's built-in ones plus ProjectSettings/Layers.txt ("index name" lines).</summary>
+		/// <summary>Layer names from ProjectSettings/Layers.txt ("index name" lines).</summary>
 		static string[] Names
 		{
 			get
 			{
 				if (names != null) return names;
 				string[] n = new string[32];
-				n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
 				string file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Layers.txt");
 				if (File.Exists(file))
 				{
