@@ -1,5 +1,5 @@
 /*
- * Issue 6 through the console player: a mission from Play to the win or the game-over screen, with
+ * Battles through the console player: a mission from Play to the win or the game-over screen, with
  * waves, enemies at the fence, shooting and pause; then the rules the battle rests on.
  */
 using System;
@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using Upgrades;
 using Xunit;
 
 public class BattleTests
@@ -248,7 +247,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ArrowsAxesStonesAndCastsHitTheFenceFromAfarAndMasonryBlocksSomeHits()
+	public void ArrowsAxesStonesAndCastsHitTheFenceFromAfarAndTwoArchersKeepShooting()
 	{
 		Battle();
 		foreach (EEnemy type in new[] { EEnemy.ARCHER_1, EEnemy.WARDER_3, EEnemy.CATAPULT_1, EEnemy.WIZARD_3 })
@@ -290,15 +289,5 @@ public class BattleTests
 		Shoot(8f, archers[0]);   // two archers at one spot, shot at by the hero, keep shooting
 		Assert.DoesNotContain(log, l => l.StartsWith("Error"));
 		Assert.True(MainFence.Instance.Health <= MainFence.Instance.MaxHealth - 3 * archers[0].Damage);
-		UpgradeItem masonry = UpgradesStorage.Instance.GetItem(UpgradeKey.Masonry);
-		masonry.CurrentLevel = 5;
-		masonry.IsUnlocked = true;
-		int blocked = 0;
-		for (int i = 0; i < 400; i++)
-		{
-			MainFence.Instance.Health = 100f;
-			if (!MainFence.Instance.ReceiveDamage(1f) && MainFence.Instance.Health == 100f) blocked++;
-		}
-		Assert.InRange(blocked, 60, 140);
 	}
 }

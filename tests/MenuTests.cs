@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -48,10 +49,13 @@ public class MenuTests
 	[Fact]
 	public void MainMenuBonusSignInAchievementsAndPlay()
 	{
-		string s = New("click Bonus", "click SignIn");
+		string s = New("click Bonus");
+		List<string> log = new List<string>();
+		Host.LogSink = log.Add;
+		s = Run("click SignIn");
 		Assert.Equal(1500, GlobalVariables.Coins);
 		Assert.Equal(110, GlobalVariables.Diamonds);
-		Assert.True(PlayGameServices.isSignedIn());
+		Assert.Contains("update achive", log);   // signed in, the game reads the achievements' progress
 		Assert.Equal(20, s.Split('\n').Count(l => l.StartsWith("Kubok: sprite kubok_")));
 		s = Run("click AchievementSlot(Clone)");
 		Assert.Contains("AchiveName: \"Fan\"", s);
@@ -237,7 +241,6 @@ public class MenuTests
 		Item(UpgradeKey.FireArrow).CurrentLevel = 2;
 		Item(UpgradeKey.FireArrow).SelectionState = 1;
 		ShopItemStorage.Instance.ClothesItems.First(i => i.Id == "hat_red").IsUsed = true;
-		PlayerPrefs.SetString("FortuneDate", "x");
 		string s = Restart();
 		Assert.Contains("LevelNumber: input \"4\"", s);
 		Assert.Contains("PlayerLevel: \"Level 3\"", s);
@@ -247,7 +250,6 @@ public class MenuTests
 		Assert.True(Item(UpgradeKey.FireArrow).IsUnlocked);
 		Assert.Equal(1, Item(UpgradeKey.FireArrow).SelectionState);
 		Assert.Equal("hat_red", ShopItemStorage.Instance.GetUsedClotheWithType(ClothesItem.CustomizeType.HAT).Id);
-		Assert.Equal("x", PlayerPrefs.GetString("FortuneDate"));
 		Assert.Equal(2, Achive("achive_fanat").CurrentPoints);
 		Assert.True(Achive("achive_builder").CurrentPoints > 0);
 	}

@@ -1,6 +1,6 @@
 /*
- * Issue 7 through the console player: perks and arrows, magic, fort upgrades, special enemies and
- * bosses; then the rules they rest on. Upgrades are set through UpgradesStorage as the skills
+ * Perks and arrows, magic, fort upgrades, special enemies and bosses through the console player;
+ * then the rules they rest on. Upgrades are set through UpgradesStorage as the skills
  * screen stores them; enemies are spawned through the generator as a wave does it.
  */
 using System;
