@@ -118,27 +118,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName) { Engine.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.BroadcastMessage(this, methodName, null, false, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.BroadcastMessage(this, methodName, parameter, true, options); }
-
-		/// <summary>First active scene object of that name; a path "A/B" walks down from a root object.</summary>
-		public static GameObject Find(string name)
-		{
-			if (name == null) return null;
-			if (name.Contains("/"))
-			{
-				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject g in Engine.LiveGameObjects())
-				{
-					if (g.tr.parentT != null || g.name != parts[0] || !g.activeInHierarchy) continue;
-					if (parts.Length == 1) return g;
-					Transform t = g.tr.Find(parts[1]);
-					if (t != null && t.go.activeInHierarchy) return t.go;
-				}
-				return null;
-			}
-			foreach (GameObject g in Engine.LiveGameObjects())
-				if (g.name == name && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object
