@@ -71,12 +71,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<GameObject> LiveGameObjects()
-		{
-			foreach (GameObject g in gameObjects.ToArray())
-				if (!g.destroyed) yield return g;
-		}
-
 		internal static Object FindObjectOfType(Type type)
 		{
 			List<Object> l = FindObjectsOfType(type, true);
