@@ -224,10 +224,10 @@ public static class NGUITools
 }
 
 /// <summary>The player's text view of the screen: each active object with UI parts, one a line;
-/// more, when given, adds what the host shows of an object beyond its widgets.</summary>
+/// more adds what the host shows of an object beyond its widgets.</summary>
 public static class UIScreen
 {
-	public static string Dump(System.Func<GameObject, string> more = null)
+	public static string Dump(System.Func<GameObject, string> more)
 	{
 		StringBuilder text = new StringBuilder();
 		foreach (GameObject go in Host.SceneObjects())
@@ -253,7 +253,7 @@ public static class UIScreen
 		Collider collider = go.GetComponent<Collider>();
 		if (collider != null && collider.enabled && (go.GetComponent<UIButtonMessage>() != null || checkbox != null))
 			parts.Add("(click)");
-		string extra = more == null ? null : more(go);
+		string extra = more(go);
 		if (!string.IsNullOrEmpty(extra)) parts.Add(extra);
 		if (parts.Count > 0) text.Append(go.name).Append(": ").Append(string.Join(" ", parts)).Append('\n');
 		foreach (Transform child in go.transform) Dump(child.gameObject, text, more);
