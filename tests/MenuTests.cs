@@ -49,10 +49,10 @@ public class MenuTests
 	[Fact]
 	public void MainMenuBonusSignInAchievementsAndPlay()
 	{
-		string s = New("click Bonus");
+		New("click Bonus");
 		List<string> log = new List<string>();
 		Host.LogSink = log.Add;
-		s = Run("click SignIn");
+		string s = Run("click SignIn");
 		Assert.Equal(1500, GlobalVariables.Coins);
 		Assert.Equal(110, GlobalVariables.Diamonds);
 		Assert.Contains("update achive", log);   // signed in, the game reads the achievements' progress
