@@ -73,29 +73,20 @@ namespace UnityEngine
 
 		internal static Object FindObjectOfType(Type type)
 		{
-			List<Object> l = FindObjectsOfType(type, true);
-			return l.Count > 0 ? l[0] : null;
-		}
-
-		static List<Object> FindObjectsOfType(Type type, bool firstOnly)
-		{
-			List<Object> result = new List<Object>();
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 			{
 				foreach (ScriptableObject so in scriptables)
-					if (!so.destroyed && type.IsInstanceOfType(so)) { result.Add(so); if (firstOnly) break; }
-				return result;
+					if (!so.destroyed && type.IsInstanceOfType(so)) return so;
+				return null;
 			}
 			foreach (GameObject g in gameObjects)
 			{
 				if (g.destroyed || !g.activeCached) continue;
-				if (type.IsInstanceOfType(g)) result.Add(g);
-				else
-					foreach (Component c in g.components)
-						if (!c.destroyed && type.IsInstanceOfType(c)) result.Add(c);
-				if (firstOnly && result.Count > 0) break;
+				if (type.IsInstanceOfType(g)) return g;
+				foreach (Component c in g.components)
+					if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			}
-			return result;
+			return null;
 		}
 
 		// ---- logging -----------------------------------------------------------------------------------
@@ -1016,11 +1007,6 @@ namespace UnityEngine
 		}
 
 		internal static void Step()
-		{
-			StepFrame();
-		}
-
-		static void StepFrame()
 		{
 			frameCount++;
 			float dt = Host.FrameStep;

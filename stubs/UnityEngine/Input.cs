@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		static readonly Queue<HostEvent> queue = new Queue<HostEvent>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		static Vector3 mPosition;
 		static bool held, down, up;
 
@@ -25,7 +24,6 @@ namespace UnityEngine
 		{
 			queue.Clear();
 			keysDown.Clear();
-			keysUp.Clear();
 			mPosition = Vector3.zero;
 			held = down = up = false;
 		}
@@ -38,8 +36,6 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down = up = false;
-			keysUp.Clear();
-			keysUp.UnionWith(keysDown);
 			keysDown.Clear();
 			bool touchChanged = false;
 			while (queue.Count > 0)
@@ -49,7 +45,6 @@ namespace UnityEngine
 				{
 					if (keysDown.Contains(e.key)) break;
 					keysDown.Add(e.key);
-					keysUp.Remove(e.key);
 				}
 				else
 				{
