@@ -530,6 +530,7 @@ public class Generator : MonoBehaviour {
 		Vector3 _currentPoint = new Vector3(_position, 0f,ZPoint);
 		if(_group.Enemies[0].EnemyType < 2 && _basicType >=EEnemy.WIZARD_1 && _basicType <= EEnemy.WIZARD_3){
 			EEnemy _change = GetNotWizardEnemyForLevel(LevelParameters.LevelNumber);
+			_group = new EnemyScheme { Name = _group.Name, Area = _group.Area, Enemies = _group.Enemies.ConvertAll(p => new EnemySchemeParameter { EnemyType = p.EnemyType }) };
 			_group.Enemies[_group.Enemies.Count/2].EnemyType = (int)_basicType;
 			_basicType = _change;
 		}	 	

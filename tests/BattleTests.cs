@@ -234,6 +234,21 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AWizardInADefaultSlotLeavesTheSchemeAsLoaded()
+	{
+		Battle();
+		Gen.ClearGenerator();
+		Do("wait 0.5");
+		Gen.LevelParameters.SchemeInLevel.Clear();
+		Gen.GameStarted = false;
+		Gen.GenerateGroup(Gen.GetScheme("Group3"), EEnemy.WIZARD_1);
+		Gen.GenerateGroup(Gen.GetScheme("Group3"), EEnemy.WARDER_1);
+		Do("wait 0.1");
+		Assert.Equal(6, Alive.Count);
+		Assert.Equal(1, Alive.Count(e => e.EnemyType == EEnemy.WIZARD_1));   // one in the wizard wave, none in the next
+	}
+
+	[Fact]
 	public void ArrowDamageGoesThroughArmourAndTheHeroLevel()
 	{
 		Battle(1, () => GlobalVariables.HeroLevel = 3);
