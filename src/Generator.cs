@@ -488,6 +488,7 @@ public class Generator : MonoBehaviour {
 			}
 		}
 
+		CyclesCount = 0;
 		foreach(UpgradeLevelCycle _cycle in UpgradeLevelCycles){
 			if(_cycle.LevelNumber<=LevelStatistics.ActiveLevel){
 				CyclesCount += _cycle.AddCyclesCount;

@@ -223,6 +223,7 @@ public class BattleTests
 		Assert.Equal("Boss1", waves.Last().LevelsGroupName);
 		List<LevelParameter> groups = waves.Where(w => w.Name.StartsWith("Group_")).ToList();
 		Assert.Equal(Gen.CyclesCount, groups.Count);
+		Assert.Equal(3, groups.Count);   // the tuning's cycles up to mission 5, however often it was read
 		Assert.Equal(EEnemy.FOOTMAN_2, groups[0].Enemy);
 		Assert.Equal(0f, groups.Last().Pause);
 		Assert.All(waves, w => Assert.NotNull(Gen.GetScheme(w.LevelsGroupName).Enemies));
