@@ -874,7 +874,7 @@ public class Generator : MonoBehaviour {
 	/// </param>
 	private string GetRandomGroup(int _count){
 		string _scheme = SchemesForGenerate[0].Name;
-		if(_count>=0&&GeneratingSchemesForLevel[_count].SchemesName!=null){ 
+		if(_count>=0&&GeneratingSchemesForLevel[_count]!=null&&GeneratingSchemesForLevel[_count].SchemesName!=null){ 
 			_scheme = GeneratingSchemesForLevel[_count].SchemesName[NGUITools.RandomRange(0, GeneratingSchemesForLevel[_count].SchemesName.Count-1)];
 		}
 		Log += "Получил рандомнуую волну -> "+_scheme+" по количеству "+(_count+1)+"\n";
