@@ -43,7 +43,7 @@ public class IceArrow : ArrowBase
                 case EEnemy.BOSS_3:
                 case EEnemy.BOSS_5:
                 case EEnemy.BOSS_6:
-                    ((FrozenDebaff)ec.AddDebaff(EDebaff.FROZEN)).FrozenCoeff = Mathf.Max(PerkSkillController.Instance.RotatePerk(UpgradeKey.BonusAgainstArchers) ? speedPercent * 2f : speedPercent, 0.05f);
+                    ((FrozenDebaff)ec.AddDebaff(EDebaff.FROZEN)).FrozenCoeff = Mathf.Max(PerkSkillController.Instance.RotatePerk(UpgradeKey.BonusAgainstArchers) ? speedPercent * 0.5f : speedPercent, 0.05f);
                 break;
                 default:
                     ((FrozenDebaff)ec.AddDebaff(EDebaff.FROZEN)).FrozenCoeff = Mathf.Max(speedPercent, 0.05f);

@@ -312,16 +312,22 @@ public class PerkMagicTests
 		Hit("ArrowPoisonous", next);
 		Assert.Equal(force * 0.2f * level, next.GetComponent<PoisonDebaff>().Damage, 2);
 		BasicEnemy archer = Spawn(EEnemy.ARCHER_1, -3f, 14f, 100000f, true);
-		List<float> burns = new List<float>();
+		List<float> burns = new List<float>(), slows = new List<float>();
 		for (int i = 0; i < 30; i++)
 		{
 			Hit("ArrowFire", archer);
 			FireDebaff f = archer.GetComponent<FireDebaff>();
 			burns.Add(f.DebaffTime);
 			f.EndDebaff();
+			Hit("ArrowIce", archer);
+			FrozenDebaff ice = archer.GetComponent<FrozenDebaff>();
+			slows.Add(ice.FrozenCoeff);
+			ice.EndDebaff();
 		}
 		Assert.Contains(burns, b => b > 3.9f);   // the bonus doubles the burn on archers
 		Assert.Contains(burns, b => b > 1.9f && b < 2.1f);
+		Assert.Contains(slows, c => c > 0.24f && c < 0.26f);   // and halves their speed once more
+		Assert.Contains(slows, c => c > 0.49f && c < 0.51f);
 	}
 
 	[Fact]
