@@ -152,8 +152,9 @@ public class MagicBranch
     {
         while (useDeltaTime > 0)
         {
+            float waitStart = Time.time;
             yield return new WaitForSeconds(recoveryStep);
-            useDeltaTime -= recoveryStep;
+            useDeltaTime -= Time.time - waitStart;
         }
     }
 }
