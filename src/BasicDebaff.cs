@@ -42,7 +42,10 @@ public class BasicDebaff : MonoBehaviour
             return;
 
         if (Enemy.IsDead)
+        {
             Destroy(this);
+            return;
+        }
 
         // A value of -1 disables ticking; likewise DebaffTime -1 never expires.
         if (DebaffTick > -1)
