@@ -24,6 +24,7 @@ public class MinesFieldGenerator : MonoBehaviour
 	public void GenerateMinesField()
 	{
 		ClearMinesField();
+		minePositions.Clear();
 
 		float lengthCount = areaOfMines.height / mineSize;
 		float widthCount = areaOfMines.width / mineSize;
