@@ -20,7 +20,7 @@ public class PoisonDebaff : BasicDebaff
             if (_col != Enemy.collider)
             {
                 BasicEnemy _enemy = _col.GetComponent<BasicEnemy>();
-                if (_enemy)
+                if (_enemy && _enemy.EnemyType != EEnemy.MAIN)
                 {
                     _enemy.AddDebaff(EDebaff.POISON);
                 }
