@@ -488,6 +488,7 @@ public class Generator : MonoBehaviour {
 			}
 		}
 
+		CyclesCount = 0;
 		foreach(UpgradeLevelCycle _cycle in UpgradeLevelCycles){
 			if(_cycle.LevelNumber<=LevelStatistics.ActiveLevel){
 				CyclesCount += _cycle.AddCyclesCount;
@@ -530,6 +531,7 @@ public class Generator : MonoBehaviour {
 		Vector3 _currentPoint = new Vector3(_position, 0f,ZPoint);
 		if(_group.Enemies[0].EnemyType < 2 && _basicType >=EEnemy.WIZARD_1 && _basicType <= EEnemy.WIZARD_3){
 			EEnemy _change = GetNotWizardEnemyForLevel(LevelParameters.LevelNumber);
+			_group = new EnemyScheme { Name = _group.Name, Area = _group.Area, Enemies = _group.Enemies.ConvertAll(p => new EnemySchemeParameter { EnemyType = p.EnemyType }) };
 			_group.Enemies[_group.Enemies.Count/2].EnemyType = (int)_basicType;
 			_basicType = _change;
 		}	 	
@@ -872,7 +874,7 @@ public class Generator : MonoBehaviour {
 	/// </param>
 	private string GetRandomGroup(int _count){
 		string _scheme = SchemesForGenerate[0].Name;
-		if(_count>=0&&GeneratingSchemesForLevel[_count].SchemesName!=null){ 
+		if(_count>=0&&GeneratingSchemesForLevel[_count]!=null&&GeneratingSchemesForLevel[_count].SchemesName!=null){ 
 			_scheme = GeneratingSchemesForLevel[_count].SchemesName[NGUITools.RandomRange(0, GeneratingSchemesForLevel[_count].SchemesName.Count-1)];
 		}
 		Log += "Получил рандомнуую волну -> "+_scheme+" по количеству "+(_count+1)+"\n";

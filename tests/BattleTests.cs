@@ -223,6 +223,7 @@ public class BattleTests
 		Assert.Equal("Boss1", waves.Last().LevelsGroupName);
 		List<LevelParameter> groups = waves.Where(w => w.Name.StartsWith("Group_")).ToList();
 		Assert.Equal(Gen.CyclesCount, groups.Count);
+		Assert.Equal(3, groups.Count);   // the tuning's cycles up to mission 5, however often it was read
 		Assert.Equal(EEnemy.FOOTMAN_2, groups[0].Enemy);
 		Assert.Equal(0f, groups.Last().Pause);
 		Assert.All(waves, w => Assert.NotNull(Gen.GetScheme(w.LevelsGroupName).Enemies));
@@ -231,6 +232,21 @@ public class BattleTests
 		LevelStatistics.ActiveLevel = 101;   // past the last tier's first mission, the last tier stays
 		Gen.RefreshEnemiesForLevel();
 		Assert.Contains(Gen.GetEnemyForLevel(0), new[] { EEnemy.WARDER_3, EEnemy.FOOTMAN_3, EEnemy.KNIGHT_3, EEnemy.ARCHER_3, EEnemy.WIZARD_3 });
+	}
+
+	[Fact]
+	public void AWizardInADefaultSlotLeavesTheSchemeAsLoaded()
+	{
+		Battle();
+		Gen.ClearGenerator();
+		Do("wait 0.5");
+		Gen.LevelParameters.SchemeInLevel.Clear();
+		Gen.GameStarted = false;
+		Gen.GenerateGroup(Gen.GetScheme("Group3"), EEnemy.WIZARD_1);
+		Gen.GenerateGroup(Gen.GetScheme("Group3"), EEnemy.WARDER_1);
+		Do("wait 0.1");
+		Assert.Equal(6, Alive.Count);
+		Assert.Equal(1, Alive.Count(e => e.EnemyType == EEnemy.WIZARD_1));   // one in the wizard wave, none in the next
 	}
 
 	[Fact]
