@@ -122,6 +122,7 @@ public class Catapult : BasicEnemy
                         else
                             ChangeMovementType(EMovementType.NONE);
                         EnemiesToThrow.RemoveAt(i);
+                        break;
                     }
                 }
             }

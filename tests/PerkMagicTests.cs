@@ -241,6 +241,25 @@ public class PerkMagicTests
 	}
 
 	[Fact]
+	public void CatapultTakesOneWaitingEnemyAsItsNewEscort()
+	{
+		Battle(true);
+		MainFence.Instance.MaxHealth = 100000f;
+		MainFence.Instance.Health = 100000f;
+		Catapult catapult = (Catapult)Spawn(EEnemy.CATAPULT_1, -3f, 14f, 1000f);
+		BasicEnemy escort = Spawn(EEnemy.WARDER_1, -3f, 14.5f, 1000f, true);
+		BasicEnemy[] waiting = { Spawn(EEnemy.WARDER_1, -3f, 13.5f, 1000f, true), Spawn(EEnemy.WARDER_1, -2.5f, 14f, 1000f, true),
+			Spawn(EEnemy.WARDER_1, -3.5f, 14f, 1000f, true) };
+		Assert.Same(escort, catapult.EscortEnemy);
+		Assert.Equal(waiting, catapult.EnemiesToThrow);
+		escort.ReceiveDamage(5000f);
+		Do("wait 0.04");
+		Assert.Same(waiting[0], catapult.EscortEnemy);
+		Assert.Same(waiting[1], catapult.ThrowingEnemy);   // the new stand restarts the throws
+		Assert.Equal(new[] { waiting[2] }, catapult.EnemiesToThrow);
+	}
+
+	[Fact]
 	public void BossesBrotherShieldLaneTeleportAndWaves()
 	{
 		Battle(true);
