@@ -14,7 +14,7 @@ public class Knight_2 : BasicEnemy
 
 	public override bool ReceiveDamage (float _damage, bool _playAnim = true)
 	{
-		base.ReceiveDamage(_damage, _playAnim);
+		if(base.ReceiveDamage(_damage, _playAnim)) return true;
 		if(EnemyType == EEnemy.KNIGHT_2 && Health/MaxHealth < PercentUnreliableProtection)
 		{
 			EnemyType = EEnemy.KNIGHT_1;
@@ -24,7 +24,7 @@ public class Knight_2 : BasicEnemy
 			UnreliableProtection = Armor/oldArmor;
 		}
 		
-		return true;
+		return false;
 	}
 	
 	public override void ToFirstMotion ()

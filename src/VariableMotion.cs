@@ -14,9 +14,9 @@ public class VariableMotion : BasicMovement
         set
         {
             if (value)
-                Enemy.ToSecondMotion();
-            else
                 Enemy.ToFirstMotion();
+            else
+                Enemy.ToSecondMotion();
             _isFirst = value;
         }
     }

@@ -260,6 +260,18 @@ public class PerkMagicTests
 	}
 
 	[Fact]
+	public void SneakerSneaksFirstAndItsHitsTellDeath()
+	{
+		Battle(true);
+		Knight_2 sneaker = (Knight_2)Spawn(EEnemy.KNIGHT_2, 1.5f, 20f, 100f);
+		Assert.True(((VariableMotion)sneaker.State).IsFirstMotion);
+		Assert.Equal("Sneak", sneaker.PlayingAnimation);
+		Assert.False(sneaker.ReceiveDamage(10f));
+		Assert.True(sneaker.ReceiveDamage(500f));
+		Assert.Equal(EEnemy.KNIGHT_2, sneaker.EnemyType);
+	}
+
+	[Fact]
 	public void BossesBrotherShieldLaneTeleportAndWaves()
 	{
 		Battle(true);
