@@ -61,6 +61,7 @@ public class Archer_3 : Archer
     }
     public override void StartAttackEnemy()
     {
+        IsShooted = true;
         EnemyAnimation.CrossFade("TakeArrow");
         Phase = EPhase.RELOAD_IN;
     }

@@ -272,6 +272,17 @@ public class PerkMagicTests
 	}
 
 	[Fact]
+	public void ThirdArcherKilledAfterItsShotIsNoFastShooting()
+	{
+		Battle(true);
+		BasicEnemy archer = Spawn(EEnemy.ARCHER_3, 0f, 10f, 1000f);
+		for (int i = 0; i < 50 && All<BulletController>().Length == 0; i++) Do("wait 0.1");
+		archer.ReceiveDamage(5000f);
+		Assert.True(archer.IsDead);
+		Assert.Equal(0, IWAchivementManager.Instance.GetAchiveByID("achive_fastshooting").CurrentPoints);
+	}
+
+	[Fact]
 	public void BossesBrotherShieldLaneTeleportAndWaves()
 	{
 		Battle(true);
