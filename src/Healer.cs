@@ -79,10 +79,12 @@ public class Healer : BasicEnemy
 					{
 						Movement.IsFind = false;
 						Phase = EPhase.WALK;
+						TargetEnemy = null;
 						MovingTarget = new Vector3(UnityEngine.Random.Range(-4,4),-1,UnityEngine.Random.Range(10F,25F));
 					}
 					else
 					{
+						MovingTarget = TargetEnemy.transform.position;
 						State.Target = MovingTarget;
 						State._transform.LookAt(MovingTarget);
 						State._transform.Translate(Vector3.forward * MovingSpeed * Time.deltaTime);
@@ -173,6 +175,7 @@ public class Healer : BasicEnemy
 		if(IsDead) return true;
 		Movement.IsFind = false;
 		Phase = EPhase.WALK;
+		TargetEnemy = null;
 		PlayAnimation("Walk",true);
 		MovingTarget = new Vector3(UnityEngine.Random.Range(-4,4),-1,UnityEngine.Random.Range(10F,25F));
 		return base.ReceiveDamage (_damage, _playAnim);

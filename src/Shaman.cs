@@ -89,6 +89,7 @@ public class Shaman : BasicEnemy
 					}
 					else
 					{
+						MovingTarget = TargetEnemy.transform.position;
 						State.Target = MovingTarget;
 						State._transform.LookAt(MovingTarget);
 						State._transform.Translate(Vector3.forward * MovingSpeed * Time.deltaTime);
@@ -177,6 +178,7 @@ public class Shaman : BasicEnemy
 	
 	public override bool ReceiveDamage (float _damage, bool _playAnim = true)
 	{
+		if(Health <= 0) return true;
 		Movement.IsFind = false;
 		Phase = EPhase.WALK;
 		PlayAnimation("Walk",true);

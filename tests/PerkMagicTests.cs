@@ -283,6 +283,39 @@ public class PerkMagicTests
 	}
 
 	[Fact]
+	public void HealerAndShamanFollowTheirTargetAndPickAnewAfterAHit()
+	{
+		Battle(true);
+		MainFence fence = MainFence.Instance;
+		fence.MaxHealth = 100000f;
+		fence.Health = 100000f;
+		BasicEnemy far = Spawn(EEnemy.WARDER_1, -4.5f, 26f, 1000f, true);
+		far.Health = 500f;
+		Healer healer = (Healer)Spawn(EEnemy.WIZARD_2, 4.5f, 10f, 1000f);
+		for (int i = 0; i < 300 && healer.Phase != Healer.EPhase.MOVE_TO; i++) Do("wait 0.1");
+		healer.ReceiveDamage(1f);
+		for (int i = 0; i < 300 && far.Health == 500f; i++) Do("wait 0.1");
+		Assert.True(far.Health > 500f, "healed after a hit");
+		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
+		healer = (Healer)Spawn(EEnemy.WIZARD_2, 3f, 24f, 1000f);
+		for (int i = 0; i < 100 && healer.Phase != Healer.EPhase.SEARCH; i++) Do("wait 0.1");
+		Vector3 p = healer.transform.position;
+		BasicEnemy walker = Spawn(EEnemy.WARDER_1, p.x, p.z - 5f, 1000f);   // walks on to the fence once chosen
+		walker.Health = 500f;
+		for (int i = 0; i < 400 && walker.Health == 500f; i++) Do("wait 0.1");
+		Assert.True(walker.Health > 500f, "healed on the move");
+		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
+		walker = Spawn(EEnemy.WARDER_1, -3f, 26f, 1000f);
+		Shaman shaman = (Shaman)Spawn(EEnemy.WIZARD_1, 3f, 24f, 1000f);
+		for (int i = 0; i < 400 && walker.DebaffOnEnemy == 0; i++) Do("wait 0.1");
+		Assert.NotEqual(0, walker.DebaffOnEnemy);
+		float h = fence.Health;
+		shaman.ReceiveDamage(5000f);
+		shaman.ReceiveDamage(5000f);
+		Assert.Equal(h - 10f, fence.Health);
+	}
+
+	[Fact]
 	public void BossesBrotherShieldLaneTeleportAndWaves()
 	{
 		Battle(true);
