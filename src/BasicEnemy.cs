@@ -83,7 +83,7 @@ public class BasicEnemy: MonoBehaviour
 
         entity.GetValue<int>("Coins", out Coins, 3);
 
-        float coeff = Generator.Instance.EnemiesLevelCoeff;
+        float coeff = Generator.Instance != null ? Generator.Instance.EnemiesLevelCoeff : 0;
 
 		MaxHealth = MaxHealth * (1 + LevelStatistics.ActiveLevel / 250.0f * coeff) + LevelStatistics.ActiveLevel * 0.3f;
 		Armor = Armor * (1 + LevelStatistics.ActiveLevel / 250.0f * coeff) + LevelStatistics.ActiveLevel * 0.3f;
@@ -450,7 +450,7 @@ public class BasicEnemy: MonoBehaviour
         if (CollidedEnemy == null)
         {
             Debug.Log("Return to normal");
-            State.MovingSpeed = MovingSpeed;
+            State.MovingSpeed = MovingSpeed * SpeedCoeff;
             State.Working = true;
             IsFollow = false;
         }
@@ -474,7 +474,8 @@ public class BasicEnemy: MonoBehaviour
                         CollidedEnemy = null;
                         State.Working = true;
                         IsFollow = false;
-                        State.MovingSpeed = MovingSpeed;
+                        State.MovingSpeed = MovingSpeed * SpeedCoeff;
+                        return;
                     }
 
 				}
@@ -487,7 +488,7 @@ public class BasicEnemy: MonoBehaviour
 						IsFollow = false;
 
 					}
-					State.MovingSpeed = MovingSpeed;
+					State.MovingSpeed = MovingSpeed * SpeedCoeff;
 				}
             }
         }
