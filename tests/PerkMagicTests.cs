@@ -241,6 +241,81 @@ public class PerkMagicTests
 	}
 
 	[Fact]
+	public void CatapultTakesOneWaitingEnemyAsItsNewEscort()
+	{
+		Battle(true);
+		MainFence.Instance.MaxHealth = 100000f;
+		MainFence.Instance.Health = 100000f;
+		Catapult catapult = (Catapult)Spawn(EEnemy.CATAPULT_1, -3f, 14f, 1000f);
+		BasicEnemy escort = Spawn(EEnemy.WARDER_1, -3f, 14.5f, 1000f, true);
+		BasicEnemy[] waiting = { Spawn(EEnemy.WARDER_1, -3f, 13.5f, 1000f, true), Spawn(EEnemy.WARDER_1, -2.5f, 14f, 1000f, true),
+			Spawn(EEnemy.WARDER_1, -3.5f, 14f, 1000f, true) };
+		Assert.Same(escort, catapult.EscortEnemy);
+		Assert.Equal(waiting, catapult.EnemiesToThrow);
+		escort.ReceiveDamage(5000f);
+		Do("wait 0.04");
+		Assert.Same(waiting[0], catapult.EscortEnemy);
+		Assert.Same(waiting[1], catapult.ThrowingEnemy);   // the new stand restarts the throws
+		Assert.Equal(new[] { waiting[2] }, catapult.EnemiesToThrow);
+	}
+
+	[Fact]
+	public void SneakerSneaksFirstAndItsHitsTellDeath()
+	{
+		Battle(true);
+		Knight_2 sneaker = (Knight_2)Spawn(EEnemy.KNIGHT_2, 1.5f, 20f, 100f);
+		Assert.True(((VariableMotion)sneaker.State).IsFirstMotion);
+		Assert.Equal("Sneak", sneaker.PlayingAnimation);
+		Assert.False(sneaker.ReceiveDamage(10f));
+		Assert.True(sneaker.ReceiveDamage(500f));
+		Assert.Equal(EEnemy.KNIGHT_2, sneaker.EnemyType);
+	}
+
+	[Fact]
+	public void ThirdArcherKilledAfterItsShotIsNoFastShooting()
+	{
+		Battle(true);
+		BasicEnemy archer = Spawn(EEnemy.ARCHER_3, 0f, 10f, 1000f);
+		for (int i = 0; i < 50 && All<BulletController>().Length == 0; i++) Do("wait 0.1");
+		archer.ReceiveDamage(5000f);
+		Assert.True(archer.IsDead);
+		Assert.Equal(0, IWAchivementManager.Instance.GetAchiveByID("achive_fastshooting").CurrentPoints);
+	}
+
+	[Fact]
+	public void HealerAndShamanFollowTheirTargetAndPickAnewAfterAHit()
+	{
+		Battle(true);
+		MainFence fence = MainFence.Instance;
+		fence.MaxHealth = 100000f;
+		fence.Health = 100000f;
+		BasicEnemy far = Spawn(EEnemy.WARDER_1, -4.5f, 26f, 1000f, true);
+		far.Health = 500f;
+		Healer healer = (Healer)Spawn(EEnemy.WIZARD_2, 4.5f, 10f, 1000f);
+		for (int i = 0; i < 300 && healer.Phase != Healer.EPhase.MOVE_TO; i++) Do("wait 0.1");
+		healer.ReceiveDamage(1f);
+		for (int i = 0; i < 300 && far.Health == 500f; i++) Do("wait 0.1");
+		Assert.True(far.Health > 500f, "healed after a hit");
+		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
+		healer = (Healer)Spawn(EEnemy.WIZARD_2, 3f, 24f, 1000f);
+		for (int i = 0; i < 100 && healer.Phase != Healer.EPhase.SEARCH; i++) Do("wait 0.1");
+		Vector3 p = healer.transform.position;
+		BasicEnemy walker = Spawn(EEnemy.WARDER_1, p.x, p.z - 5f, 1000f);   // walks on to the fence once chosen
+		walker.Health = 500f;
+		for (int i = 0; i < 400 && walker.Health == 500f; i++) Do("wait 0.1");
+		Assert.True(walker.Health > 500f, "healed on the move");
+		foreach (Transform t in Generator.Instance.transform) UnityEngine.Object.Destroy(t.gameObject);
+		walker = Spawn(EEnemy.WARDER_1, -3f, 26f, 1000f);
+		Shaman shaman = (Shaman)Spawn(EEnemy.WIZARD_1, 3f, 24f, 1000f);
+		for (int i = 0; i < 400 && walker.DebaffOnEnemy == 0; i++) Do("wait 0.1");
+		Assert.NotEqual(0, walker.DebaffOnEnemy);
+		float h = fence.Health;
+		shaman.ReceiveDamage(5000f);
+		shaman.ReceiveDamage(5000f);
+		Assert.Equal(h - 10f, fence.Health);
+	}
+
+	[Fact]
 	public void BossesBrotherShieldLaneTeleportAndWaves()
 	{
 		Battle(true);
