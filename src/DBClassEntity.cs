@@ -16,7 +16,7 @@ public class DBClassEntity
 
     public DBClassEntity GetValue<T>(string key, out T refVar, T defValue = default(T))
     {
-        refVar = (T)data[key];
+        refVar = data.ContainsKey(key) ? (T)data[key] : defValue;
         return this;
     }
 

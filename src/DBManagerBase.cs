@@ -7,6 +7,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 
@@ -76,19 +77,19 @@ public class DBManagerBase : MonoBehaviour
                         entity.SetValue(name, Convert.ToInt32(val));
                         break;
                     case "System.Single":
-                        entity.SetValue(name, Convert.ToSingle(val));
+                        entity.SetValue(name, Convert.ToSingle(val, CultureInfo.InvariantCulture));
                         break;
                     case "UnityEngine.Vector2":
                         // Vectors are colon-separated, e.g. val "1:2.5" becomes Vector2(1, 2.5).
                         string[] vals1 = val.Split(':');
-                        entity.SetValue(name, new Vector2(Convert.ToSingle(vals1[0]), Convert.ToSingle(vals1[1])));
+                        entity.SetValue(name, new Vector2(Convert.ToSingle(vals1[0], CultureInfo.InvariantCulture), Convert.ToSingle(vals1[1], CultureInfo.InvariantCulture)));
                         break;
                     case "UnityEngine.Vector3":
                         string[] vals = val.Split(':');
                         entity.SetValue(name, new Vector3(
-                            Convert.ToSingle(vals[0]),
-                            Convert.ToSingle(vals[1]),
-                            Convert.ToSingle(vals[2])));
+                            Convert.ToSingle(vals[0], CultureInfo.InvariantCulture),
+                            Convert.ToSingle(vals[1], CultureInfo.InvariantCulture),
+                            Convert.ToSingle(vals[2], CultureInfo.InvariantCulture)));
                         break;
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -228,6 +229,21 @@ public class MenuTests
 		s = Run("click HeroPage");
 		Assert.Contains("Tutorial_2(Clone):", s);
 		Assert.DoesNotContain("Tutorial_1(Clone):", s);
+	}
+
+	[Fact]
+	public void DataReadsDotDecimalsUnderACommaLocaleAndDefaultsMissingKeys()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { New(); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		float speed, radius;
+		DBManager.Instance["WARDER_1"].GetValue("Speed", out speed, 0f).GetValue("Radius", out radius, 3f);
+		Assert.Equal(1.5f, speed);
+		Assert.Equal(3f, radius);
 	}
 
 	[Fact]
