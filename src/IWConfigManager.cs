@@ -66,13 +66,15 @@ public class IWConfigManager : ScriptableObject
 				string jsonString = string.Empty;
 				if (configSettings.UseEncrypting)
 				{					
-					FileStream sourceStream = new FileStream (path+extention, FileMode.Open, FileAccess.Read);
-					int streamLength = System.Convert.ToInt16(sourceStream.Length);
-					byte[] values = new byte[streamLength];
-					sourceStream.Read(values,0,streamLength);					
-					
-					sourceStream.Close();					
-					jsonString = IWEncrypting.DecryptString(values);
+					using (FileStream sourceStream = new FileStream (path+extention, FileMode.Open, FileAccess.Read))
+					{
+						int streamLength = System.Convert.ToInt32(sourceStream.Length);
+						byte[] values = new byte[streamLength];
+						sourceStream.Read(values,0,streamLength);					
+						
+						sourceStream.Close();					
+						jsonString = IWEncrypting.DecryptString(values);
+					}
 				}
 				else 
 				{					
@@ -278,6 +280,10 @@ public class IWConfigManager : ScriptableObject
 		Hashtable parameters = new Hashtable();
 		IWConfig configGroupe = new IWConfig(parameters);		
 		configGroupe.IsSaveable = isSaveable;
+		if (parametersGroups == null)
+		{
+			parametersGroups = new Hashtable();
+		}
 		if(!parametersGroups.ContainsKey(groupeID))
 		{	
 			parametersGroups.Add(groupeID,configGroupe);			
