@@ -76,16 +76,9 @@ public class IWPoolManager : MonoBehaviour
 				{
 					Stack stackObject = new Stack();
 					
-					for(int i = 0; i < objPref.quantity; i++)
-					{
-						// Spare instances wait inactive under the manager at (-5,-5,-5).
-						GameObject obj = (GameObject)Instantiate(objPref.gameObject, Vector3.one * -5f, Quaternion.identity);
-						obj.transform.parent = transformPoolManager;
-						obj.SetActive(false);
-						stackObject.Push(obj.transform);
-				    }
 					// An empty key falls back to the prefab name. That name is written back onto
-					// the entry so CreateObject's key match can find it.
+					// the entry before the spares are made, so CreateObject's key match finds it
+					// and the spares carry it back to ReturnObject.
 					if(string.IsNullOrEmpty(objPref.key))
 					{
                         Debug.Log(objPref.gameObject.name);
@@ -96,6 +89,14 @@ public class IWPoolManager : MonoBehaviour
 					{
 						allPoolObjects.Add(objPref.key, stackObject);
 					}					
+					for(int i = 0; i < objPref.quantity; i++)
+					{
+						// Spare instances wait inactive under the manager at (-5,-5,-5).
+						GameObject obj = (GameObject)Instantiate(objPref.gameObject, Vector3.one * -5f, Quaternion.identity);
+						obj.transform.parent = transformPoolManager;
+						obj.SetActive(false);
+						stackObject.Push(obj.transform);
+				    }
 				}
 				else
 				{
