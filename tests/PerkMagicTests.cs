@@ -121,10 +121,8 @@ public class PerkMagicTests
 	public void MagicButtonsCastWithManaAndCooldown()
 	{
 		Battle(true, UpgradeKey.ManaRegen, 1, UpgradeKey.Fireball, 1);
-		Item(UpgradeKey.Fireball).SelectionState = 1;
-		WindowsController.Instance.UIRoot.BroadcastMessage("UpdateWindow");
 		string s = Do("screen");
-		Assert.Contains("FireballIcon: sprite fireball", s);
+		Assert.Contains("FireballIcon: sprite fireball", s);   // nothing selected in the branch: its root
 		Assert.Contains("WaveLock", s);
 		Assert.Contains("ThunderStormLock", s);
 		Assert.DoesNotContain("FireballLock", s);

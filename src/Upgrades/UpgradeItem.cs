@@ -188,7 +188,14 @@ namespace Upgrades
 
             for (int i = 0; i < elements.Count; i++)
             {
-                return GetSelectedElementInBranch(elements[i].key);
+                if (elements[i].key != rootKey)
+                {
+                    UpgradeItem selected = GetSelectedElementInBranch(elements[i].key);
+                    if (selected.SelectionState == 1)
+                    {
+                        return selected;
+                    }
+                }
             }
             return item;
             
@@ -254,7 +261,10 @@ namespace Upgrades
 
             for (int i = 0; i < list.Count; i++)
             {
-                UpdateSelectionUp(list[i].key);
+                if (list[i].key != upgradeKey)
+                {
+                    UpdateSelectionUp(list[i].key);
+                }
             }
         }
 
@@ -271,7 +281,10 @@ namespace Upgrades
             }
             for (int i = 0; i < item.rootElementKeys.Length; i++)
             {
-                UpdateSelectionDown(item.rootElementKeys[i].rootElementKey);
+                if (item.rootElementKeys[i].rootElementKey != upgradeKey)
+                {
+                    UpdateSelectionDown(item.rootElementKeys[i].rootElementKey);
+                }
             }
         }
        
@@ -286,7 +299,7 @@ namespace Upgrades
                 int curLevel = ConfigManager.Instance.GetParameterAsInt(key.ToString() + "Level", 0);
                 if (curLevel == 0 && startLevel > 0)
                 {
-                    CurrentLevel = startLevel;
+                    CurrentLevel = curLevel = startLevel;
                     IsUnlocked = true;
 
                     if (type == UpgradeType.HERO && key != UpgradeKey.Health)
