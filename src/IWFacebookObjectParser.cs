@@ -18,6 +18,10 @@ public class  IWFacebookObjectParser
 					{
 						foundData = currentFoundDictionnary[parameterKey];
 					}
+					else
+					{
+						return null;
+					}
 				}
 				else
 				{
