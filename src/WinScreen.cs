@@ -51,7 +51,7 @@ public class WinScreen:BasicWindow
 		LevelStatistics.ActiveLevel++;
 		Expiriens = 0;
 		Kills = 0;
-		Level = 0;
+		Level = GlobalVariables.HeroLevel;
 		StartProgress = 0;
 		LevelText.text = GlobalVariables.HeroLevel.ToString();
 		ExpiriensText.text = "0";
@@ -156,7 +156,7 @@ public class WinScreen:BasicWindow
 	
 	private IEnumerator KillsCount()
 	{
-		if (LevelStatistics.Kills <= 0)
+		if (LevelStatistics.Kills <= Kills)
 			yield break;
 		float _tick = MaxTime/LevelStatistics.Kills;
 		do
@@ -171,7 +171,7 @@ public class WinScreen:BasicWindow
 	{
 		float _tick = MaxTime/LevelStatistics.Coins;
 		GlobalVariables.Coins += LevelStatistics.Coins;
-		if (LevelStatistics.Coins <= 0)
+		if (LevelStatistics.Coins <= Coins)
 			yield break;
 		do
 		{
@@ -185,7 +185,7 @@ public class WinScreen:BasicWindow
 	{
 		float _tick = MaxTime/LevelStatistics.Diamonds;
 		GlobalVariables.Diamonds += LevelStatistics.Diamonds;
-		if (LevelStatistics.Diamonds <= 0)
+		if (LevelStatistics.Diamonds <= Diamonds)
 			yield break;
 		do
 		{
@@ -197,7 +197,7 @@ public class WinScreen:BasicWindow
 	}
 	private IEnumerator ExpiriensCount()
 	{
-		if (LevelStatistics.Expiriens <= 0)
+		if (LevelStatistics.Expiriens <= Expiriens)
 			yield break;
 		float _tick = MaxTime/LevelStatistics.Expiriens;
 		

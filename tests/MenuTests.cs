@@ -247,6 +247,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AWinAtHeroLevel75CountsForTheResearcher()
+	{
+		New();
+		GlobalVariables.HeroLevel = 75;
+		WindowsController.Instance.StartFadeTo(EGameState.END_SCREEN);
+		Run("wait 2");
+		Assert.Equal(1, Achive("achive_researcher").CurrentPoints);
+	}
+
+	[Fact]
 	public void ProgressAndAchievementsSurviveRestart()
 	{
 		New("click Bonus");
