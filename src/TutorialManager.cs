@@ -1,6 +1,7 @@
 /*
  * Shows one-time tutorials one at a time from a queue and remembers finished ones through
- * ConfigManager. ShowTutorial enqueues an unfinished id and starts it when the queue was empty.
+ * ConfigManager. ShowTutorial enqueues an unfinished id that is not queued yet and starts it when
+ * the queue was empty.
  * The head of the queue is the tutorial on screen. CompleteTutorial marks it done, removes its
  * object and moves on to the next one.
  */
@@ -54,7 +55,7 @@ public class TutorialManager: MonoBehaviour
     {
         if (!CheckTutorialState(tutorialid))
         {
-            if (currentTutorialID != tutorialid)
+            if (!tutorialQueue.Contains(tutorialid))
             {
                 tutorialQueue.Enqueue(tutorialid);
                 if (tutorialQueue.Count == 1)

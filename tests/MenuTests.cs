@@ -232,6 +232,15 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ATutorialAskedAgainWhileAnotherIsShownComesOnce()
+	{
+		New("type LevelNumber 2", "click Play", "wait 2", "click Wave", "click CloseSkill", "click Wave", "click CloseSkill");
+		string s = Run("click HeroPage", "click FireArrow", "click Unlock", "click CloseSkill", "click Battle", "wait 3");
+		Assert.DoesNotContain("Tutorial_3(Clone)", s);
+		Assert.DoesNotContain("Tutorial_4(Clone)", s);
+	}
+
+	[Fact]
 	public void DataReadsDotDecimalsUnderACommaLocaleAndDefaultsMissingKeys()
 	{
 		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
