@@ -57,7 +57,7 @@ public class GlobalVariables
 		engineParams.GetValue<float>("EnemyCoeff", out EnemyCoeff, 1);
 		engineParams.GetValue<float>("TimeToDestroyBullet", out TimeToDestroyBullet, 10);
 
-		if (!PlayerPrefs.HasKey("Version"))
+		if (!PlayerPrefs.HasKey("Version") || PlayerPrefs.GetInt("Version") != Version)
 		{
 			if (!PlayerPrefs.HasKey("Version") || PlayerPrefs.GetInt("Version") != Version)
 			{

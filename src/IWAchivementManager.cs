@@ -122,9 +122,9 @@ public class IWAchivementManager : ScriptableObject
     {
         Debug.Log("Achives:");
      
-        foreach (DictionaryEntry acive in achivesContainer.ParametersContainer)
+        foreach (string acive in achives.Keys)
         {
-            Debug.Log(acive.Key);
+            Debug.Log(acive);
         }
 
         Debug.Log("********************");

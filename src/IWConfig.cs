@@ -157,6 +157,7 @@ public class IWConfig
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -172,6 +173,7 @@ public class IWConfig
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -187,6 +189,7 @@ public class IWConfig
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -203,6 +206,7 @@ public class IWConfig
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}

@@ -145,6 +145,7 @@ public class IWJsonGroupe
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -160,6 +161,7 @@ public class IWJsonGroupe
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -175,6 +177,7 @@ public class IWJsonGroupe
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}
@@ -191,6 +194,7 @@ public class IWJsonGroupe
 			{
 				parametersHashTable.Add(parameterkey, parametervalue);
 			}
+			return true;
 		}
 		return false;
 	}

@@ -183,6 +183,7 @@ public class SkillAboutWindow : MonoBehaviour
                 }
 
                 skill.CurrentLevel++;
+                FlurryAndroid.logEvent ("UpgradeItem_" + skill.type);
             } else
             {
                 ConfirmWindow cw = ConfirmWindow.CreateInstance;
@@ -212,6 +213,7 @@ public class SkillAboutWindow : MonoBehaviour
                 }
 
                 skill.CurrentLevel++;
+                FlurryAndroid.logEvent ("UpgradeItem_" + skill.type);
             } else
             {
                 ConfirmWindow cw = ConfirmWindow.CreateInstance;
@@ -225,8 +227,6 @@ public class SkillAboutWindow : MonoBehaviour
         }
         
         WindowsController.Instance.UIRoot.BroadcastMessage("UpdateWindow", SendMessageOptions.DontRequireReceiver);
-
-        FlurryAndroid.logEvent ("UpgradeItem_" + skill.type);      
     }
        
 
@@ -246,7 +246,10 @@ public class SkillAboutWindow : MonoBehaviour
 
         WindowsController.Instance.UIRoot.BroadcastMessage("UpdateWindow", SendMessageOptions.DontRequireReceiver);
 
-        FlurryAndroid.logEvent ("UnlockItem_" + skill.type);
+        if (skill.IsUnlocked)
+        {
+            FlurryAndroid.logEvent ("UnlockItem_" + skill.type);
+        }
     }
 
     /// <summary>
