@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -228,6 +229,40 @@ public class MenuTests
 		s = Run("click HeroPage");
 		Assert.Contains("Tutorial_2(Clone):", s);
 		Assert.DoesNotContain("Tutorial_1(Clone):", s);
+	}
+
+	[Fact]
+	public void ATutorialAskedAgainWhileAnotherIsShownComesOnce()
+	{
+		New("type LevelNumber 2", "click Play", "wait 2", "click Wave", "click CloseSkill", "click Wave", "click CloseSkill");
+		string s = Run("click HeroPage", "click FireArrow", "click Unlock", "click CloseSkill", "click Battle", "wait 3");
+		Assert.DoesNotContain("Tutorial_3(Clone)", s);
+		Assert.DoesNotContain("Tutorial_4(Clone)", s);
+	}
+
+	[Fact]
+	public void DataReadsDotDecimalsUnderACommaLocaleAndDefaultsMissingKeys()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { New(); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		float speed, radius;
+		DBManager.Instance["WARDER_1"].GetValue("Speed", out speed, 0f).GetValue("Radius", out radius, 3f);
+		Assert.Equal(1.5f, speed);
+		Assert.Equal(3f, radius);
+	}
+
+	[Fact]
+	public void AWinAtHeroLevel75CountsForTheResearcher()
+	{
+		New();
+		GlobalVariables.HeroLevel = 75;
+		WindowsController.Instance.StartFadeTo(EGameState.END_SCREEN);
+		Run("wait 2");
+		Assert.Equal(1, Achive("achive_researcher").CurrentPoints);
 	}
 
 	[Fact]
