@@ -25,6 +25,8 @@ public class Boss_5 : Wizard, IBossBehaviour
         while (State.MovementType == EMovementType.FORWARD)
             yield return null;
         yield return null;
+        if (IsDead)
+            yield break;
         ChangeMovementType(EMovementType.FORWARD);
         State.MovingSpeed = curMoveSpeed;      
     }

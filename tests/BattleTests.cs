@@ -250,6 +250,24 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ABossKilledDuringItsFastMoveIsRemovedAndTheMissionIsWon()
+	{
+		Battle(25);
+		List<LevelParameter> waves = Gen.LevelParameters.SchemeInLevel;
+		waves.RemoveRange(0, waves.Count - 1);   // the boss wave alone
+		Gen.TimeToCreate = 0f;
+		foreach (BasicEnemy e in Alive) e.ReceiveDamage(1000f);
+		Do("wait 4");
+		Boss_5 boss = (Boss_5)Alive.Single();
+		boss.StartCoroutine("FastChangePosition");
+		Do("wait 0.1");
+		boss.ReceiveDamage(100000f);
+		for (int i = 0; i < 100 && Shown != "WinScreen(Clone)"; i++) Do("wait 0.1");
+		Assert.True(boss == null);
+		Assert.Equal("WinScreen(Clone)", Shown);
+	}
+
+	[Fact]
 	public void ArrowDamageGoesThroughArmourAndTheHeroLevel()
 	{
 		Battle(1, () => GlobalVariables.HeroLevel = 3);
