@@ -172,6 +172,7 @@ public class ArrowBase : MonoBehaviour
     /// </summary>
     protected virtual void DestroyMe()
     {
+        damageDealed = true;
         Destroy(gameObject);
     }
 

@@ -276,7 +276,7 @@ public class BasicEnemy: MonoBehaviour
                 }
             case EDebaff.STUN:
                 {
-                    if (result != (int)_type)
+                    if (result != (int)_type && !IsDead)
                     {
                         DebaffOnEnemy |= (int)_type;
                         outeffect = gameObject.AddComponent<StunDebaff>();

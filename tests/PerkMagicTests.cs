@@ -76,13 +76,16 @@ public class PerkMagicTests
 		return seen;
 	}
 
-	static void Hit(string arrow, BasicEnemy e)
+	static void Hit(string arrow, BasicEnemy e, int count = 1)
 	{
-		Transform t = IWPoolManager.Instance.CreateObject(arrow);
-		ArrowBase a = t.GetComponent<ArrowBase>();
-		a.BaseInit();
-		t.position = e.transform.position + new Vector3(0f, 0.5f, 0f);
-		Do("wait 0.04");   // the arrow's trigger meets the enemy on this frame
+		for (int i = 0; i < count; i++)
+		{
+			Transform t = IWPoolManager.Instance.CreateObject(arrow);
+			ArrowBase a = t.GetComponent<ArrowBase>();
+			a.BaseInit();
+			t.position = e.transform.position + new Vector3(0f, 0.5f, 0f);
+		}
+		Do("wait 0.04");   // the arrows' triggers meet the enemy on this frame
 	}
 
 	[Fact]
@@ -401,6 +404,33 @@ public class PerkMagicTests
 		Assert.Contains(burns, b => b > 1.9f && b < 2.1f);
 		Assert.Contains(slows, c => c > 0.24f && c < 0.26f);   // and halves their speed once more
 		Assert.Contains(slows, c => c > 0.49f && c < 0.51f);
+	}
+
+	[Fact]
+	public void AnOrdinaryArrowThatMeetsTwoEnemiesDamagesOneAThroughShotBoth()
+	{
+		Battle(true);
+		BasicEnemy e = Spawn(EEnemy.WARDER_1, 0f, 14f, 1000f, true), other = Spawn(EEnemy.WARDER_1, 0f, 14f, 1000f, true);
+		Hit("ArrowSimple", e);
+		Assert.Equal(1, new[] { e, other }.Count(x => x.Health < 1000f));
+		float h = e.Health, otherHealth = other.Health;
+		Hit("ArrowThroughShot", e);   // goes on through both
+		Assert.True(e.Health < h && other.Health < otherHealth);
+	}
+
+	[Fact]
+	public void AnEnemyKilledAndThenStunnedByALethalForceArrowIsRemoved()
+	{
+		Battle(true, UpgradeKey.Lethalforce, 5, UpgradeKey.StunShot, 5);
+		List<BasicEnemy> killed = new List<BasicEnemy>();
+		for (int i = 0; i < 20; i++)
+		{
+			BasicEnemy e = Spawn(EEnemy.WARDER_1, 0f, 14f, 1f, true);
+			Hit("ArrowLethalForce", e, 2);   // the first kills, the second meets the body on the same frame
+			killed.Add(e);
+		}
+		Do("wait 5");
+		Assert.All(killed, e => Assert.True(e == null));
 	}
 
 	[Fact]
