@@ -182,7 +182,7 @@ public class Generator : MonoBehaviour {
 		float _speed = 0;
 		int _level = 0;
 		float _quality = 0;
-		for(int _k = 0; _k< 29; _k++){
+		for(int _k = 0; _k< (int)EEnemy.COUNT; _k++){
 			DBClassEntity _data = DBManager.Instance[((EEnemy)_k).ToString()];
 			if(_data!=null){
 				_data.GetValue<float>("Health", out _health, 0)
@@ -306,7 +306,6 @@ public class Generator : MonoBehaviour {
 				LevelStatistics.Life = MainFence.Instance.Health/MainFence.Instance.MaxHealth;
 				LevelStatistics.Coins = 100;
 				LevelStatistics.Diamonds = 2;
-				TimeSpan _timeSpan = DateTime.Now - StartedTime;
 				WindowsController.Instance.StartFadeTo(EGameState.END_SCREEN);
 				GameStarted = false;
 				CanGenerate = false;
@@ -356,7 +355,7 @@ public class Generator : MonoBehaviour {
 		foreach (var enemySchemeParameter in scheme.Enemies)
 		{
 			var enemy = GetEnemyFromScheme(enemySchemeParameter.EnemyType);
-			if ((int) enemy >= (int) EEnemy.BOSS_1 && (int) enemy <= (int) EEnemy.BOSS_6)
+			if (enemy >= EEnemy.BOSS_1 && enemy <= EEnemy.BOSS_6)
 			{
 				return true;
 			}
@@ -473,8 +472,8 @@ public class Generator : MonoBehaviour {
 		EnemiesWhichCanGenerate = new List<EEnemy>();
 		int _currentLevel = 0;
 		int _endLevel = 5;
-			for(int _k = 0; _k< 29; _k++){
-			if(_k==7 || _k==6){continue; }
+			for(int _k = 0; _k< (int)EEnemy.COUNT; _k++){
+			if(_k==(int)EEnemy.MAIN || _k==(int)EEnemy.OBTACLE){continue; }
 			DBClassEntity _data = DBManager.Instance[((EEnemy)_k).ToString()];
 			if(_data!=null){
 				_data.GetValue<int>("EnemyLevel", out _currentLevel, 0)
@@ -535,12 +534,12 @@ public class Generator : MonoBehaviour {
 			_group.Enemies[_group.Enemies.Count/2].EnemyType = (int)_basicType;
 			_basicType = _change;
 		}	 	
-		int _countt = 0;
+		int _index = 0;
 		for(int j = 0; j < _group.Area.x; j++){
 			for(int y = 0; y<_group.Area.y; y++){
-				EnemySchemeParameter _params = _group.Enemies[_countt];
+				EnemySchemeParameter _params = _group.Enemies[_index];
 				if(_params.EnemyType == 0){
-					_countt++;
+					_index++;
 					continue;
 				}
 				GameObject _enemy = null;
@@ -570,7 +569,7 @@ public class Generator : MonoBehaviour {
 				{
 					Catapult.Instance.CollidedEnemy = _base;
 				}
-				_countt++;
+				_index++;
 			}
 		}
 	}
@@ -647,7 +646,7 @@ public class Generator : MonoBehaviour {
 			
 			LevelParameter _parameter = new LevelParameter();
 			_parameter.Name = "Group_"+_cycle;
-			int _level = 0;
+			int _unitsCount = 0;
 			if(StartedEnemy == EEnemy.NONE){
 				_parameter.Enemy = GetEnemyForLevel(_number); //Получаем юнита, которого будем генерировать
 				if(EnemiesWhichCanGenerate.Count>1){
@@ -664,13 +663,13 @@ public class Generator : MonoBehaviour {
 			Log += "Его сложность -> "+EnemyQuality[_parameter.Enemy]/EnemyQuality[EEnemy.WARDER_1]+"\n";
 
 
-			_level = Mathf.RoundToInt(_cycleQuality/(EnemyQuality[_parameter.Enemy]/EnemyQuality[EEnemy.WARDER_1])); //Считаем, сколько у нас таких юнитов для данного коеффициента
+			_unitsCount = Mathf.RoundToInt(_cycleQuality/(EnemyQuality[_parameter.Enemy]/EnemyQuality[EEnemy.WARDER_1])); //Считаем, сколько у нас таких юнитов для данного коеффициента
 
-			if(_level>12){ 
-				_level=12;
+			if(_unitsCount>12){ 
+				_unitsCount=12;
 			}
 			if(_cycle==0){ //Из завязки мы врядли получим только 1 юнита...
-				_level=1;
+				_unitsCount=1;
 			}
 			string _scheme = string.Empty;
 			if(_cycle>0){
@@ -678,10 +677,10 @@ public class Generator : MonoBehaviour {
 					if( UnityEngine.Random.Range(0f,100f)< _replacementChanse){
 						Log += "Сработал шанс на замену группы\n";
 						List<string> _names = new List<string>();
-						foreach(Replacement _scheme2 in ReplacesCanBeMadeAtThisLevel){
-							if(_scheme2.Quality > _cycleQuality-1f && 
-								_scheme2.Quality < _cycleQuality+1f){
-								_names.Add (_scheme2.SchemeName);
+						foreach(Replacement _replacement in ReplacesCanBeMadeAtThisLevel){
+							if(_replacement.Quality > _cycleQuality-1f && 
+								_replacement.Quality < _cycleQuality+1f){
+								_names.Add (_replacement.SchemeName);
 							}
 						}
 						Log += "Количество схем для замены -> "+_names.Count+"\n";
@@ -695,11 +694,11 @@ public class Generator : MonoBehaviour {
 
 					}
 			}
-			Log += "Расчитанное количество юнитов по выбранному юниту и коеффициенту -> "+_level+"\n";
-			_parameter.LevelsGroupName = string.IsNullOrEmpty(_scheme)?GetRandomGroup(_level-1):_scheme;		//получаем имя схемы для данного количества юнитов. Если для этого количества схемы не найдено - то рандомно
+			Log += "Расчитанное количество юнитов по выбранному юниту и коеффициенту -> "+_unitsCount+"\n";
+			_parameter.LevelsGroupName = string.IsNullOrEmpty(_scheme)?GetRandomGroup(_unitsCount-1):_scheme;		//получаем имя схемы для данного количества юнитов. Если для этого количества схемы не найдено - то рандомно
 			Log += "Полученная волна по количеству -> "+ _parameter.LevelsGroupName +"\n";
 			if(_cycle!=CyclesCount-1){
-				_parameter.Pause = (_level*(UnityEngine.Random.Range(MinTimeToUnit, MaxTimeToUnit)-0.02f*_level)); 
+				_parameter.Pause = (_unitsCount*(UnityEngine.Random.Range(MinTimeToUnit, MaxTimeToUnit)-0.02f*_unitsCount)); 
 			}
 			else{
 				_parameter.Pause = 0;
@@ -756,7 +755,7 @@ public class Generator : MonoBehaviour {
 	/// </summary>
 	public EEnemy GetNotWizardEnemyForLevel(int _type){ 
 		List<EEnemy> _enemies = new List<EEnemy>(EnemiesWhichCanGenerate);
-		for(int _k=14; _k<=16; _k++){
+		for(int _k=(int)EEnemy.WIZARD_1; _k<=(int)EEnemy.WIZARD_3; _k++){
 			_enemies.Remove((EEnemy)_k);
 		}
 		_enemies.Remove(EEnemy.CATAPULT_1);
