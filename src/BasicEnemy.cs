@@ -54,7 +54,6 @@ public class BasicEnemy: MonoBehaviour
 
     public int DebaffOnEnemy;
 
-    private static Dictionary<String, int> da;
     public int Coins;
 
     public bool IsBoss;

@@ -80,15 +80,15 @@ public class BowController : MonoBehaviour
    
         if (skillArrow != null)
         {
-            arrowT = (Transform)IWPoolManager.Instance.CreateObject(skillArrow.ArrowName);
+            arrowT = IWPoolManager.Instance.CreateObject(skillArrow.ArrowName);
         }
         else if (UpgradesStorage.Instance.GetItem(UpgradeKey.Lethalforce).CurrentLevel != 0)
         {
-            arrowT = (Transform)IWPoolManager.Instance.CreateObject("ArrowLethalForce");
+            arrowT = IWPoolManager.Instance.CreateObject("ArrowLethalForce");
         }
         else
         {
-            arrowT = (Transform)IWPoolManager.Instance.CreateObject("ArrowSimple");
+            arrowT = IWPoolManager.Instance.CreateObject("ArrowSimple");
         }
 
         arrow = arrowT.GetComponent<ArrowBase>();

@@ -210,8 +210,7 @@ public class Catapult : BasicEnemy
         }
         else
         {
-            var enemyToThrow = ThrowingEnemy;
-            enemyToThrow.transform.parent = Generator.Instance.transform; 
+            ThrowingEnemy.transform.parent = Generator.Instance.transform; 
             ThrowDebaff throwDeb = (ThrowDebaff)ThrowingEnemy.AddDebaff(EDebaff.THROW);
             throwDeb.StartPoint = ThrowingEnemy.transform.position;
             throwDeb.EndPoint = new Vector3(throwDeb.StartPoint.x, -1, 15);

@@ -61,11 +61,11 @@ public class ClothesItem
     {
         get 
         {
-            int purchased = ConfigManager.Instance.GetParameterAsInt(id + "Used", 0);
+            int used = ConfigManager.Instance.GetParameterAsInt(id + "Used", 0);
             if (isUsedDefault)
-                purchased = ConfigManager.Instance.GetParameterAsInt(id + "Used", 1);
+                used = ConfigManager.Instance.GetParameterAsInt(id + "Used", 1);
 
-            if (purchased == 0)
+            if (used == 0)
                 return false;
             else
                 return true;

@@ -6,12 +6,12 @@ using System.Collections.Generic;
 
 public class DBClassEntity
 {
-    private DBManagerBase bClass;
+    private DBManagerBase owner;
     private Dictionary<string, object> data = new Dictionary<string, object>();
 
-    public DBClassEntity(DBManagerBase baseClass)
+    public DBClassEntity(DBManagerBase manager)
     {
-        bClass = baseClass;
+        owner = manager;
     }
 
     public DBClassEntity GetValue<T>(string key, out T refVar, T defValue = default(T))

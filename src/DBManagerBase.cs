@@ -22,8 +22,6 @@ public class DBManagerBase : MonoBehaviour
     private string dataURL = string.Empty;
     protected string fileName;
 
-    private static Dictionary<string, int> cz;
-
     public DBClassEntity this[string className]
     {
         get
@@ -81,15 +79,15 @@ public class DBManagerBase : MonoBehaviour
                         break;
                     case "UnityEngine.Vector2":
                         // Vectors are colon-separated, e.g. val "1:2.5" becomes Vector2(1, 2.5).
-                        string[] vals1 = val.Split(':');
-                        entity.SetValue(name, new Vector2(Convert.ToSingle(vals1[0], CultureInfo.InvariantCulture), Convert.ToSingle(vals1[1], CultureInfo.InvariantCulture)));
+                        string[] xy = val.Split(':');
+                        entity.SetValue(name, new Vector2(Convert.ToSingle(xy[0], CultureInfo.InvariantCulture), Convert.ToSingle(xy[1], CultureInfo.InvariantCulture)));
                         break;
                     case "UnityEngine.Vector3":
-                        string[] vals = val.Split(':');
+                        string[] xyz = val.Split(':');
                         entity.SetValue(name, new Vector3(
-                            Convert.ToSingle(vals[0], CultureInfo.InvariantCulture),
-                            Convert.ToSingle(vals[1], CultureInfo.InvariantCulture),
-                            Convert.ToSingle(vals[2], CultureInfo.InvariantCulture)));
+                            Convert.ToSingle(xyz[0], CultureInfo.InvariantCulture),
+                            Convert.ToSingle(xyz[1], CultureInfo.InvariantCulture),
+                            Convert.ToSingle(xyz[2], CultureInfo.InvariantCulture)));
                         break;
                 }
             }
