@@ -47,7 +47,7 @@ public class FortuneWheel : BasicWindow
 
 	public int CountToRolls;
 	private const int RollCost = 2;
-	private bool IsCanRoll;
+	private bool IsRolling;
 	private int Segment;
 	private float DeltaTime;
 	private Vector3 StartRotation;
@@ -110,7 +110,7 @@ public class FortuneWheel : BasicWindow
     private void Update()
     {
     
-        if (!IsCanRoll)
+        if (!IsRolling)
 			return;
 		
 		DeltaTime += Time.deltaTime;
@@ -120,7 +120,7 @@ public class FortuneWheel : BasicWindow
 		{
 			audio.Stop();
 			audio.PlayOneShot(fortuneSounds[UnityEngine.Random.Range(0, fortuneSounds.Length)]);
-			IsCanRoll = false;
+			IsRolling = false;
 			Debug.Log("Выиграл слот "+Segment);
 
 			Prize.SetActiveRecursively(true);
@@ -167,7 +167,7 @@ public class FortuneWheel : BasicWindow
 
 	public void RollWheel()
 	{
-		if(IsCanRoll)
+		if(IsRolling)
 			return;
 
 		if(FreeRoll)
@@ -193,7 +193,7 @@ public class FortuneWheel : BasicWindow
 
 		audio.Play();
 		Prize.SetActiveRecursively(false);
-		IsCanRoll = true;
+		IsRolling = true;
 		DeltaTime = 0f;
 
 		StartRotation = Segments.transform.eulerAngles;
@@ -203,7 +203,7 @@ public class FortuneWheel : BasicWindow
 
     public void BackToSkills()
     {
-		if(IsCanRoll)
+		if(IsRolling)
 			return;
 
 		WindowsController.Instance.StartFadeTo(EGameState.SKILLS);

@@ -161,7 +161,7 @@ public class GameReacting : MonoBehaviour
         {
             for (int n = 0; n < _retrans.RetranslationObjects[i].Object.Length; n++)
             {
-                _retrans.RetranslationObjects[i].Object[n].SendMessage(_retrans.RetranslationObjects[i].FunctionName, (object)_params);
+                _retrans.RetranslationObjects[i].Object[n].SendMessage(_retrans.RetranslationObjects[i].FunctionName, _params);
             }
         }
     }

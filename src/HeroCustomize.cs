@@ -25,17 +25,17 @@ public class HeroCustomize : MonoBehaviour
 		{
 			foreach (HeroSkinRenderer current in skins)
 			{
-				bool ok = false;
+				bool isUsed = false;
 				foreach (ClothesItem skinItem in usedSkins)
 				{
 					if (skinItem.Id.Equals(current.skinid))
 					{
-						ok = true;
+						isUsed = true;
 						break;
 					}
 				}
 				
-				current.skinObject.SetActive(ok);
+				current.skinObject.SetActive(isUsed);
 			}			
 		}	
 	}
