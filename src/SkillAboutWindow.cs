@@ -69,7 +69,6 @@ public class SkillAboutWindow : MonoBehaviour
             }
 
 
-            int skillCost = Mathf.RoundToInt(skill.upgradesCost[skill.CurrentLevel]);
             skillPrice.gameObject.SetActive(false);
             currentLevelLabel.text = skill.upgradesValues[skill.CurrentLevel].ToString();
             currencyIcon.gameObject.SetActive(false);
@@ -258,7 +257,7 @@ public class SkillAboutWindow : MonoBehaviour
     public void ActivateSkill()
     {
         Upgrades.UpgradeItem skill = Upgrades.UpgradesStorage.Instance.GetItem(currentSkillKey);
-        skill.SelectionState = 1;
+        skill.SelectionState = Upgrades.EItemSelectionState.SELECTED;
         WindowsController.Instance.UIRoot.BroadcastMessage("UpdateWindow", SendMessageOptions.DontRequireReceiver);
     }
 

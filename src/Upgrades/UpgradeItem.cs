@@ -179,7 +179,7 @@ namespace Upgrades
         {
             UpgradeItem item = UpgradesStorage.Instance.GetItem(rootKey);
 
-            if (item.SelectionState == 1)
+            if (item.SelectionState == EItemSelectionState.SELECTED)
             {
                 return item;
             }
@@ -191,7 +191,7 @@ namespace Upgrades
                 if (elements[i].key != rootKey)
                 {
                     UpgradeItem selected = GetSelectedElementInBranch(elements[i].key);
-                    if (selected.SelectionState == 1)
+                    if (selected.SelectionState == EItemSelectionState.SELECTED)
                     {
                         return selected;
                     }
@@ -237,7 +237,7 @@ namespace Upgrades
             set
             {
                 int curSelectionState = Mathf.Clamp(value, 0, 1);
-                if (curSelectionState == 1)
+                if (curSelectionState == EItemSelectionState.SELECTED)
                 {
                     UpdateSelectionDown(key);
                     UpdateSelectionUp(key);
@@ -252,7 +252,7 @@ namespace Upgrades
         private void UpdateSelectionUp(UpgradeKey upgradeKey)
         {
             UpgradeItem item = UpgradesStorage.Instance.GetItem(upgradeKey);
-            if (upgradeKey != key && item.SelectionState == 1)
+            if (upgradeKey != key && item.SelectionState == EItemSelectionState.SELECTED)
             {
                 item.SelectionState = 0;
             }
@@ -275,7 +275,7 @@ namespace Upgrades
         private void UpdateSelectionDown(UpgradeKey upgradeKey)
         {
             UpgradeItem item = UpgradesStorage.Instance.GetItem(upgradeKey);
-            if (upgradeKey != key && item.SelectionState == 1)
+            if (upgradeKey != key && item.SelectionState == EItemSelectionState.SELECTED)
             {
                 item.SelectionState = 0;
             }
@@ -304,7 +304,7 @@ namespace Upgrades
 
                     if (type == UpgradeType.HERO && key != UpgradeKey.Health)
                     {
-                        SelectionState = 1;
+                        SelectionState = EItemSelectionState.SELECTED;
                     }
                 }
                 return curLevel;
