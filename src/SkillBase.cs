@@ -116,9 +116,6 @@ public class Apocalypse : SkillBase
 
     public void Tidish()
     {
-        float damage = Hero.Instance.Stats.Force;
-        float CriticalMultyplayer = 1 + GlobalVariables.HeroLevel * 0.1f;
-
         new List<Collider>(Physics.OverlapSphere(this.transform.position, radius,enemyLayer)).
             ForEach(p => {
                 BasicEnemy ec = (p.gameObject.GetComponent<BasicEnemy>());
@@ -146,9 +143,6 @@ public class Lightning : SkillBase
 
     public void Tidish()
     {
-        float damage = Hero.Instance.Stats.Force;
-        float CriticalMultyplayer = 1 + GlobalVariables.HeroLevel * 0.1f;
-
         new List<Collider>(Physics.OverlapSphere(this.transform.position, radius,enemyLayer)).
             ForEach(p => {
                 BasicEnemy ec = (p.gameObject.GetComponent<BasicEnemy>());
@@ -178,9 +172,6 @@ public class Thunder : SkillBase
 
     public void Tidish()
     {
-        float damage = Hero.Instance.Stats.Force;
-        float CriticalMultyplayer = 1 + GlobalVariables.HeroLevel * 0.1f;
-
         new List<Collider>(Physics.OverlapSphere(this.transform.position, radius,enemyLayer)).
             ForEach(p => {
                 BasicEnemy ec = (p.gameObject.GetComponent<BasicEnemy>());

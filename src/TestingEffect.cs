@@ -10,6 +10,6 @@ public class TestingEffect : MonoBehaviour
   private void Update()
   {
     if (Input.GetMouseButtonDown(1))
-      UnityEngine.Object.Instantiate((UnityEngine.Object) this.Effect);
+      Instantiate(Effect);
   }
 }

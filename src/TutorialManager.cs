@@ -96,6 +96,6 @@ public class TutorialManager: MonoBehaviour
     {
         // The prefab is loaded from Resources/Tutorial/ by the tutorial id and placed under the
         // top GUI panel.
-        currentTutorialObject = (GameObject)NGUITools.AddChild(WindowsController.Instance.TopGUIPanel,(GameObject)Resources.Load("Tutorial/" + currentTutorialID, typeof(GameObject)));
+        currentTutorialObject = NGUITools.AddChild(WindowsController.Instance.TopGUIPanel,(GameObject)Resources.Load("Tutorial/" + currentTutorialID, typeof(GameObject)));
     }
 }

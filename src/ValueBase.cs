@@ -46,13 +46,13 @@ public class ValueBase
         val = basicValue;
     }
 
-    public void Recalc(int incMultiply)
+    public void Recalc(int level)
     {
         // Levels 0 and 1 give the base. Higher levels give base × increment^level, capped at
         // maxValue; for example, 10 × 1.5² = 22.5 at level 2.
-        if (incMultiply > 1)
+        if (level > 1)
         {
-            val = Mathf.Min(maxValue ,basicValue*Mathf.Pow(basicIncrement, incMultiply));
+            val = Mathf.Min(maxValue ,basicValue*Mathf.Pow(basicIncrement, level));
         }
         else
         {

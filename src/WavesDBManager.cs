@@ -1,5 +1,5 @@
 /*
- * Same loader for waves.xml, exposed through a static Instance.
+ * Loads waves.xml into named records, exposed through a static Instance.
  */
 using UnityEngine;
 

@@ -94,7 +94,6 @@ public class WindowsController:MonoBehaviour
             List<GPGAchievementMetadata> metadataList = PlayGameServices.getAllAchievementMetadata();
             foreach (GPGAchievementMetadata metadata in metadataList)
             {
-                IWAchive lAchive = IWAchivementManager.Instance.GetAchiveByID(metadata.achievementId);
                 Debug.Log(metadata.progress);
             }
         }

@@ -57,7 +57,7 @@ public class Zigzag : BasicMovement
     private Vector3 GetNewTargetPosition()
     {
         int side;
-        int i = 0;
+        int shift = 0;
         if (_transform.position.x.Equals(-3 * 1.5f))
         {
             side = 1;
@@ -71,17 +71,17 @@ public class Zigzag : BasicMovement
             {
                 side = UnityEngine.Random.Range(0, 2);
             }      
-        i = 0;
+        shift = 0;
         int currentX = (int)(_transform.position.x / 1.5f);
         switch (side)
         {
             case 0:
-                i = -UnityEngine.Random.Range(1, 3 + currentX + 1);
+                shift = -UnityEngine.Random.Range(1, 3 + currentX + 1);
                 break;
             case 1:
-                i = UnityEngine.Random.Range(1, 3 - currentX + 1);
+                shift = UnityEngine.Random.Range(1, 3 - currentX + 1);
                 break;
         }
-        return new Vector3((currentX + i) * 1.5f, _transform.position.y, _transform.position.z - Mathf.Abs(i) * 1.5f);
+        return new Vector3((currentX + shift) * 1.5f, _transform.position.y, _transform.position.z - Mathf.Abs(shift) * 1.5f);
     }
 }
