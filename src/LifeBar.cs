@@ -16,7 +16,7 @@ public class LifeBar : MonoBehaviour {
 	
 	public void SetValue(float _value, float maxValue)
 	{
-		Slider.sliderValue = _value / (float)maxValue;
+		Slider.sliderValue = _value / maxValue;
 		
 		if (Label != null)
 		{

@@ -123,7 +123,7 @@ public class MagicBranch
         }
     }
 
-    public void Huyak(Vector3 pos = default(Vector3))
+    public void CastMagic(Vector3 pos = default(Vector3))
     {
         if (useDeltaTime <= 0)
         {

@@ -134,7 +134,7 @@ public class PerkBase
   {
     // The key is the prefix plus the enum member's name, for example PerkLevel_TwoArrows, so saved
     // levels are tied to enum member names.
-    PlayerPrefs.SetInt("PerkLevel_" + (object) this.perkType, this.curLevel);
+    PlayerPrefs.SetInt("PerkLevel_" + this.perkType, this.curLevel);
   }
 
   public void Refresh()

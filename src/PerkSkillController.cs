@@ -53,7 +53,7 @@ public class PerkSkillController : MonoBehaviour
 
    public bool RotatePerk(UpgradeKey perkKey)
    {
-      var average = 0f;
+      var bandStart = 0f;
       var rnd = UnityEngine.Random.Range(0f, 100f);
       var step = 100f/perksRandom.Count;
 
@@ -64,7 +64,7 @@ public class PerkSkillController : MonoBehaviour
          // Example with 4 chance perks (step 25) and an upgrade of 5 values at level 2: t = 2/4 =
          // 0.5, so needValue is 12.5 and the perk fires on 12.5% of rolls.
          var needValue = Mathf.Lerp(0,step,(float)item.CurrentLevel/(item.upgradesValues.Length-1));
-         if (rnd >= average && rnd < average + needValue) return true;
+         if (rnd >= bandStart && rnd < bandStart + needValue) return true;
       }
 
 
@@ -75,7 +75,7 @@ public class PerkSkillController : MonoBehaviour
    public PerkParameters GetPerkByChance()
    {
       float rnd = UnityEngine.Random.Range(0, 100f);
-      var average = 0f;
+      var bandStart = 0f;
       var step = 100f/perksRandom.Count;
 
       // Bands are laid end to end in list order. Locked perks take no band, and rolls past the
@@ -87,8 +87,8 @@ public class PerkSkillController : MonoBehaviour
          if (item.IsUnlocked)
          {
             var needValue = Mathf.Lerp(0,step,(float)item.CurrentLevel/(item.upgradesValues.Length-1));
-            if (rnd >= average && rnd < average + needValue) return perksRandom[i];
-            average += needValue;
+            if (rnd >= bandStart && rnd < bandStart + needValue) return perksRandom[i];
+            bandStart += needValue;
          }
       }
       

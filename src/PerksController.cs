@@ -14,7 +14,7 @@ public class PerksController : MonoBehaviour
 {
     public bool IsTesting;
     public bool useSecondSkill;
-	bool IsShooting;
+	bool IsTestPerkTurn;
     public PerkType PerkForTesting;
 	
     [UnityEngine.SerializeField]
@@ -208,8 +208,8 @@ public class PerksController : MonoBehaviour
         {
 			// Testing mode alternates: every other call returns PerkForTesting, and the calls in
 			// between return Default.
-			IsShooting = !IsShooting;
-		if(IsShooting)
+			IsTestPerkTurn = !IsTestPerkTurn;
+		if(IsTestPerkTurn)
             return PerkForTesting;
 		return PerkType.Default;
         }
